@@ -1,0 +1,13 @@
+/*
+ * Declares an empty public class with no members or behaviour.
+ */
+using System.Windows.Forms;
+using Authentic.Logging.Windows.Forms;
+
+namespace Authentic.Logging.Windows.Forms
+{
+    public class FormsPlaceholder {
+
+        
+    }
+}
