@@ -123,7 +123,7 @@ namespace Authentic.Utile
             // default to-even rule: 2.345 with two digits becomes 2.34. Without nfi, extra digits
             // reach the cent computation unrounded.
             if (nfi != null)
-                unit = Math.Round(unit, nfi.CurrencyDecimalDigits);
+                unit = System.Math.Round(unit, nfi.CurrencyDecimalDigits);
 
             // The sign is written first and then removed from unit, so the words below always
             // describe the absolute value. -3 in Standard begins with "moins ".
@@ -150,7 +150,7 @@ namespace Authentic.Utile
             }
             // Cents are the fractional part times 100: 12.34 gives 0.34, then 34. A cent count of
             // zero adds no cents wording.
-            var decimalvalue = unit - (Math.Truncate(unit));
+            var decimalvalue = unit - (System.Math.Truncate(unit));
             var intdecimalvalue = (decimalvalue * 100).ToInt32();
             if (intdecimalvalue > 0)
             {
@@ -634,7 +634,7 @@ namespace Authentic.Utile
             // Math.Round accepts 0 to 28 digits and throws ArgumentOutOfRangeException otherwise.
             // With the default to-even mode, 2.345 rounded to 2 digits gives 2.34, while
             // AwayFromZero gives 2.35.
-            var res = Math.Round(Value, digits, mode);
+            var res = System.Math.Round(Value, digits, mode);
             return new Currency(res);
         }
     }

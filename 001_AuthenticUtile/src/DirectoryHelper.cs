@@ -192,7 +192,7 @@ namespace Authentic.Utile
                     bool rslt = true;
                     // Directories are gathered in reverse full-name order, so a child path such as
                     // a\b is deleted before its parent a, when the parent is already empty.
-                    var list = new SortedSet<FileSystemInfo>(Comparer.Create<FileSystemInfo>((d1, d2) => -string.Compare(d1.FullName, d2.FullName)));
+                    var list = new SortedSet<FileSystemInfo>(Comparer<FileSystemInfo>.Create((d1, d2) => -string.Compare(d1.FullName, d2.FullName)));
                     foreach (var efsi in efsis)
                     {
                         // Files are deleted at once; directories wait until all files have gone.

@@ -113,7 +113,7 @@ namespace Authentic.Utile
         public static double Round(this double d)
         {
             // Midpoints go to the even neighbour: 2.5 gives 2, 3.5 gives 4.
-            return Math.Round(d);
+            return System.Math.Round(d);
         }
      
     }

@@ -186,4 +186,16 @@ namespace Authentic.Utile
         }
     }
 
+    public static class FileNameEx
+    {
+        public static FileName GetFileName(this FileInfo fileinfo)
+        {
+            return new FileName(fileinfo);
+        }
+
+        public static FileName GetFileName(this AutoRefreshFileInfo fileinfo)
+        {
+            return new FileName(fileinfo);
+        }
+    }
 }

@@ -35,6 +35,15 @@ namespace Authentic.Utile {
     }
 
     /// <summary>
+    /// Initialise un nouveau proxy de données rattaché au propriétaire que donne owner
+    /// (évalué à la première lecture de Owner).
+    /// </summary>
+    public Proxy(Func<O> owner)
+      : this() {
+      _funcOwner = owner;
+    }
+
+    /// <summary>
     /// Caste implicite d'un proxy vers la valeur qu'il contient, lève une exception
     /// si la valeur du proxy est null en cas de type valeur.
     /// </summary>
@@ -54,14 +63,20 @@ namespace Authentic.Utile {
     /// </summary>
     public bool HasOwner {
       // With a value-type O this is always true, since a value type never compares equal to null.
-      get { return _owner != null; }
+      get { return Owner != null; }
     }
 
     /// <summary>
     /// Propriétaire du proxy.
     /// </summary>
     public O Owner {
-      get { return _owner; }
+      get {
+        if(_funcOwner != null) {
+          _owner = _funcOwner();
+          _funcOwner = null;
+        }
+        return _owner;
+      }
     }
   }
 }

@@ -21,6 +21,13 @@ namespace Authentic.Utile {
     }
 
     /// <summary>
+    /// Indique si this est null ou vide (String.IsNullOrEmpty en extension).
+    /// </summary>
+    public static bool IsNullOrEmpty(this string s) {
+      return String.IsNullOrEmpty(s);
+    }
+
+    /// <summary>
     /// Retourne this tronqué à pTaille (primtilif)
     /// </summary>
     public static string Tronquer(this string s, int pTaille, bool pSuspension = false) {

@@ -294,7 +294,7 @@ namespace Authentic.Utile.IO
 					// The pause is never below MAX_INTER_RETRY_SLEEP_TIME. Since 16·2^retry stays
 					// under 1000 ms until retry reaches 6 (1024 ms), the first five pauses are all
 					// one second.
-					Thread.Sleep(Math.Max(MAX_INTER_RETRY_SLEEP_TIME, (Int32)(16 * Math.Pow(2.0, (Double)retry))));
+					Thread.Sleep(System.Math.Max(MAX_INTER_RETRY_SLEEP_TIME, (Int32)(16 * System.Math.Pow(2.0, (Double)retry))));
 				}
 			}
 			return null;
@@ -338,7 +338,7 @@ namespace Authentic.Utile.IO
 						return false;
 					}
 
-					Thread.Sleep(Math.Max(MAX_INTER_RETRY_SLEEP_TIME, (Int32)(16 * Math.Pow(2.0, (Double)retry))));
+					Thread.Sleep(System.Math.Max(MAX_INTER_RETRY_SLEEP_TIME, (Int32)(16 * System.Math.Pow(2.0, (Double)retry))));
 				}
 
 			}

@@ -1,0 +1,9 @@
+namespace Authentic.Utile.IO
+{
+    /// <summary>
+    /// One detail gathered while parsing, as listed by <see cref="IParsingReport.ParsingInfos"/>.
+    /// </summary>
+    public class ParsingInfo
+    {
+    }
+}
