@@ -1,0 +1,24 @@
+// Stand-in for the office's Authentic server: command line entry.
+// mono ServeurAuthentic.exe <port> <dataFolder>  serves http://127.0.0.1:<port>/ until killed.
+using System;
+using System.Threading;
+
+namespace Authentic.Stubs
+{
+    static class Program
+    {
+        static int Main(string[] pArgs)
+        {
+            if (pArgs.Length < 2)
+            {
+                Console.Error.WriteLine("usage: ServeurAuthentic.exe <port> <dataFolder>");
+                return 2;
+            }
+            ServeurAuthentic lServeur = new ServeurAuthentic(int.Parse(pArgs[0]), pArgs[1]);
+            lServeur.Start();
+            Console.WriteLine("ServeurAuthentic sur " + lServeur.Url + " (données : " + lServeur.DossierDonnees + ")");
+            Thread.Sleep(Timeout.Infinite);
+            return 0;
+        }
+    }
+}
