@@ -248,11 +248,9 @@ namespace Authentic.Utile
                             // overwrite is set.
                             if (destfi.Exists)
                             {
-                                // && short-circuits: after the first failure no further file is
-                                // copied, even when stopOnError is false.
-                                if(overwrite) rslt = rslt && srcfi.TryCopyTo(destfi, overwrite, securedCopy);
+                                if(overwrite) rslt = srcfi.TryCopyTo(destfi, overwrite, securedCopy) & rslt;
                             }
-                            else rslt = rslt && srcfi.TryCopyTo(destfi, overwrite, securedCopy);
+                            else rslt = srcfi.TryCopyTo(destfi, overwrite, securedCopy) & rslt;
                         }
                         else if (fsi is DirectoryInfo && recursive)
                         {                            

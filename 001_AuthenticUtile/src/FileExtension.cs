@@ -357,9 +357,8 @@ namespace Authentic.Utile
         public override int GetHashCode()
         {
             if (Extension == null) throw new ArgumentNullException(nameof(Extension));
-            // Comes from the struct's default hashing, not from the case-insensitive comparison
-            // Equals uses.
-            return base.GetHashCode();
+            // Case-insensitive, like Equals.
+            return StringComparer.CurrentCultureIgnoreCase.GetHashCode(Extension);
         }
 
         public static bool operator ==(FileExtension g, FileExtension d)

@@ -23,7 +23,7 @@ namespace Authentic.Utile
 
         public static Ref<int> Add(ref Ref<int> to, Ref<int> g, Ref<int> d)
         {
-            return Ref.For<int>(() => g.Value + d.Value);
+            return to = Ref.For<int>(() => g.Value + d.Value);
         }
 
         /// <summary>

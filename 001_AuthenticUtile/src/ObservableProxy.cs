@@ -324,9 +324,8 @@ namespace Authentic.Utile {
       _funcValue = null;
       _roProxyValue = null;
       _proxyValue = null;
-      // _refFuncValue is not cleared here, unlike in the other Delegate overloads, so a factory
-      // set earlier stays attached.
       _proxyFuncValue = val;
+      _refFuncValue = null;
       _getsetProxyValue = null;
       _refValue = null;
       OnSetter?.Invoke(() => val().Value);

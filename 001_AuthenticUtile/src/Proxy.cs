@@ -219,6 +219,7 @@ namespace Authentic.Utile
       _proxyFuncValue = null;
       _refFuncValue = null;
       _getsetProxyValue = null;
+      _refValue = null;
       return this;
    }
 
@@ -232,6 +233,7 @@ namespace Authentic.Utile
       _proxyFuncValue = null;
       _refFuncValue = val;
       _getsetProxyValue = null;
+      _refValue = null;
       return this;
    }
 
@@ -243,7 +245,9 @@ namespace Authentic.Utile
       _roProxyValue = null;
       _proxyValue = null;
       _proxyFuncValue = val;
+      _refFuncValue = null;
       _getsetProxyValue = null;
+      _refValue = null;
       return this;
    }
    
@@ -256,6 +260,7 @@ namespace Authentic.Utile
       _proxyValue = null;
       _proxyFuncValue = null;
       _refFuncValue = null;
+      _refValue = null;
       
       // getVal serves reads; setVal receives a function on each Set, with a plain value wrapped in
       // a lambda.

@@ -221,6 +221,7 @@ namespace Authentic.Utile.IO
 			else if ((this._endOfCachedStream == false) && (this.TextReader.Peek() != -1))
 			{
 				Char c = Convert.ToChar(this.TextReader.Read());
+				++this.ReadCount;
 				this._cachedDataLength += 1;
 				this._memoryPosition += 1;
 				this._absolutePosition = this._memoryStartPosition + this._memoryPosition;

@@ -22,9 +22,7 @@ namespace Authentic.Drawing
             White = new Color(255, 255, 255, "White");
             Red = new Color(255, 0, 0, "Red");
             Green = new Color(0, 128, 0, "Green");
-            // Lime is registered under the name "Green" as well, so ToString returns "Green" for
-            // both.
-            Lime = new Color(0, 255, 0, "Green");
+            Lime = new Color(0, 255, 0, "Lime");
             Blue = new Color(0, 0, 255, "Blue");
             Pink = new Color(255, 192, 203, "Pink");
             Yellow = new Color(255, 255, 0, "Yellow");

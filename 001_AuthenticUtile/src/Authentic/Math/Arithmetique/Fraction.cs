@@ -254,15 +254,15 @@ namespace Authentic.Math.Arithmetique
         }
 
         /// <summary>
-        /// Brute-force greatest common divisor that counts down from the smaller part. If either
-        /// part is negative or zero the loop never runs and the method returns 1, so such fractions
-        /// are never reduced.
+        /// Brute-force greatest common divisor that counts down from the smaller absolute part. If
+        /// either part is zero the loop never runs and the method returns 1, so such fractions are
+        /// never reduced.
         /// </summary>
         private decimal pgdc()
         {
             if (!_initialise)
                 Initialize();
-            for (decimal div = System.Math.Min(cNumerateur, cDenominateur); div >= 1; div--)
+            for (decimal div = System.Math.Min(System.Math.Abs(cNumerateur), System.Math.Abs(cDenominateur)); div >= 1; div--)
                 if (cNumerateur % div == 0 && cDenominateur % div == 0)
                     return div;
             return 1;
@@ -301,7 +301,6 @@ namespace Authentic.Math.Arithmetique
 
         /// <summary>
         /// Reduces in place and returns a copy of the reduced value, for example 6/8 becomes 3/4.
-        /// Fractions with a negative part are left unchanged because pgdc returns 1 for them.
         /// </summary>
         public Fraction Reduire()
         {
