@@ -71,10 +71,9 @@ namespace Authentic.Portail
 
 		public object GetParam(string pNom)
 			{
-			// This goes through a REST EtudeService built from token, not through WsEtude. A
-			// failure in ReadConstantes is outside the try and reaches the caller.
-			var wsEtude = new Services.Rest.EtudeService(token);
-			ConstantesPortail constantes = wsEtude.ReadConstantes();
+			// This goes through WsEtude, the service given to the constructor. A failure in
+			// ReadConstantes is outside the try and reaches the caller.
+			ConstantesPortail constantes = WsEtude.ReadConstantes();
 			object res = null;
 			try
 				{

@@ -66,15 +66,15 @@ namespace Authentic.Portail.Services.Rest
             if (Asp.ModTools.UtiliseProxyLocal()) client.Proxy = new System.Net.WebProxy("http://127.0.0.1:80", true);
 
             // The SimpleJson strategy is a static setting shared by all RestSharp serialization in
-            // the process. It is replaced only around AddJsonBody, which is where the filter is
-            // serialized.
+            // the process. It is replaced only while the filter is serialized into the body here,
+            // as AddJsonBody would serialize it only at Execute, after the strategy is restored.
             var oldSerializerStrategy = RestSharp.SimpleJson.CurrentJsonSerializerStrategy;
             RestSharp.SimpleJson.CurrentJsonSerializerStrategy = TypeUtilisateurJsonSerializerStrategy.Strategy;
 
             RestRequest restRequest = new RestRequest(UrlFind, Method.POST);
             restRequest.AddHeader("X-Auth-Token", token.TokenId);
             restRequest.RequestFormat = DataFormat.Json;
-            restRequest.AddJsonBody(filter);
+            restRequest.AddParameter("application/json", SimpleJson.SerializeObject(filter), ParameterType.RequestBody);
 
             // Restoring it before Execute means the reply is deserialized, and other callers
             // serialize, with the previous strategy.
