@@ -53,9 +53,9 @@ namespace Authentic.Utile {
       StreamWriter fW = null;
 
       try {
-        // Slashes are changed to backslashes, so paths written with either separator open the same
+        // Slashes are changed to the system separator, so paths written with either separator open the same
         // file on Windows.
-        cheminFichier = cheminFichier.Replace("/", "\\");
+        cheminFichier = cheminFichier.Replace('/', Path.DirectorySeparatorChar);
         
         // FileMode.Create truncates an existing file; FileShare.ReadWrite lets other handles stay
         // open on it while it is written.
@@ -123,7 +123,7 @@ namespace Authentic.Utile {
       StreamReader fR = null;
       try {
         
-        cheminFichier = cheminFichier.Replace("/", "\\");
+        cheminFichier = cheminFichier.Replace('/', Path.DirectorySeparatorChar);
         
         fFlux = File.Open(cheminFichier, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
         fR = new StreamReader(fFlux, encoding);

@@ -30,7 +30,7 @@ namespace UtileExample
 
             var file = new AutoRefreshFileInfo(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()));
             Console.WriteLine("File exists before = " + file.Exists);
-            File.WriteAllText(file.FullName, "abc");
+            FileHelper.SetFic(file, "abc");
             Console.WriteLine("File exists after  = " + file.Exists);
             Console.WriteLine("MD5 of \"abc\"       = " + file.MD5);
             file.Delete();
