@@ -1400,6 +1400,7 @@ namespace Authentic.Logging.Windows.Forms
             this.ShowIcon = false;
             this.Text = "LogAnalysisDialog";
             this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.LogAnalysisDialog_FormClosing);
+            this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.LogAnalysisDialog_FormClosed);
             this.SplitContainer1.Panel1.ResumeLayout(false);
             this.SplitContainer1.Panel1.PerformLayout();
             this.SplitContainer1.Panel2.ResumeLayout(false);
