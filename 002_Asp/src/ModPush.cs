@@ -90,8 +90,8 @@ namespace Asp
                 // the existing socket instance.
                 Demarrer(@params);
             }
-            //on a fini, on enregistre le fait
-            timerEncours = false;
+            //on a fini, on enregistre le fait (Demarrer l'a fait avant d'ouvrir)
+            else timerEncours = false;
         }
         #region MethodesEtFonctionsObjetPush
         /// <summary>
@@ -176,6 +176,9 @@ namespace Asp
                     ModTrace.WriteTrace("Creation d'une nouvelle instance WebSocket");
                 }
 
+                //on neutralise l'attente du timer, avant l'ouverture : la fermeture d'un essai qui
+                //échoue (serveur encore injoignable) programme ainsi la relance suivante
+                timerEncours = false;
                 // relanceAutorise is false while a restart is pending, which stops a manual start
                 // from racing with the timer.
                 if (WebSoc.State != WebSocketState.Open && relanceAutorise){
@@ -184,8 +187,6 @@ namespace Asp
                 }
                 //on neutralise le trigger de relance si jamais il est programmé
                 relanceAutorise = true;
-                //on neutralise l'attente du timer
-                timerEncours = false;
                 // Clearing the flag means any later close is treated as unrequested again.
                 messageFin = false;
             }

@@ -1,5 +1,6 @@
 // Stand-in for the office's Authentic server: command line entry.
-// mono ServeurAuthentic.exe <port> <dataFolder>  serves http://127.0.0.1:<port>/ until killed.
+// mono ServeurAuthentic.exe <port> <dataFolder> [pushPort]  serves http://127.0.0.1:<port>/ (push on
+// pushPort, <port>+1 by default) until killed.
 using System;
 using System.Threading;
 
@@ -11,12 +12,12 @@ namespace Authentic.Stubs
         {
             if (pArgs.Length < 2)
             {
-                Console.Error.WriteLine("usage: ServeurAuthentic.exe <port> <dataFolder>");
+                Console.Error.WriteLine("usage: ServeurAuthentic.exe <port> <dataFolder> [pushPort]");
                 return 2;
             }
-            ServeurAuthentic lServeur = new ServeurAuthentic(int.Parse(pArgs[0]), pArgs[1]);
+            ServeurAuthentic lServeur = new ServeurAuthentic(int.Parse(pArgs[0]), pArgs[1], pArgs.Length > 2 ? int.Parse(pArgs[2]) : 0);
             lServeur.Start();
-            Console.WriteLine("ServeurAuthentic sur " + lServeur.Url + " (données : " + lServeur.DossierDonnees + ")");
+            Console.WriteLine("ServeurAuthentic sur " + lServeur.Url + " push sur le port " + lServeur.PortPush + " (données : " + lServeur.DossierDonnees + ")");
             Thread.Sleep(Timeout.Infinite);
             return 0;
         }

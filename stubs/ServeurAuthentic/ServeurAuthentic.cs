@@ -15,9 +15,10 @@ namespace Authentic.Stubs
         private HttpListener cListener;
         private List<Servlet> cServlets;
 
-        public ServeurAuthentic(int pPort, string pDossierDonnees)
+        public ServeurAuthentic(int pPort, string pDossierDonnees, int pPortPush = 0)
         {
             Port = pPort;
+            PortPush = pPortPush > 0 ? pPortPush : pPort + 1;
             DossierDonnees = Path.GetFullPath(pDossierDonnees);
             Directory.CreateDirectory(DossierDonnees);
             cServlets = typeof(Servlet).Assembly.GetTypes()
@@ -28,9 +29,17 @@ namespace Authentic.Stubs
         }
 
         public int Port { get; }
+        /// <summary>Port du serveur de push (WebSocket), Port + 1 par défaut</summary>
+        public int PortPush { get; }
         /// <summary>Dossier des données servies (chaque zone, chaque aire y a son dossier)</summary>
         public string DossierDonnees { get; }
         public string Url => "http://127.0.0.1:" + Port + "/";
+
+        /// <summary>Le servlet de type T (pour les tests en processus)</summary>
+        public T GetServlet<T>() where T : Servlet
+        {
+            return cServlets.OfType<T>().First();
+        }
 
         public void Start()
         {
