@@ -15,7 +15,8 @@ namespace Authentic.Stubs
                 Console.Error.WriteLine("usage: ServeurAuthentic.exe <port> <dataFolder> [pushPort]");
                 return 2;
             }
-            ServeurAuthentic lServeur = new ServeurAuthentic(int.Parse(pArgs[0]), pArgs[1], pArgs.Length > 2 ? int.Parse(pArgs[2]) : 0);
+            int lPort = int.Parse(pArgs[0]);
+            ServeurAuthentic lServeur = new ServeurAuthentic(lPort, pArgs[1], pArgs.Length > 2 ? int.Parse(pArgs[2]) : lPort + 1);
             lServeur.Start();
             Console.WriteLine("ServeurAuthentic sur " + lServeur.Url + " push sur le port " + lServeur.PortPush + " (données : " + lServeur.DossierDonnees + ")");
             Thread.Sleep(Timeout.Infinite);

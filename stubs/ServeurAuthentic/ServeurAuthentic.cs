@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Sockets;
 using System.Threading;
 
 namespace Authentic.Stubs
@@ -18,7 +19,7 @@ namespace Authentic.Stubs
         public ServeurAuthentic(int pPort, string pDossierDonnees, int pPortPush = 0)
         {
             Port = pPort;
-            PortPush = pPortPush > 0 ? pPortPush : pPort + 1;
+            PortPush = pPortPush > 0 ? pPortPush : PortLibre();
             DossierDonnees = Path.GetFullPath(pDossierDonnees);
             Directory.CreateDirectory(DossierDonnees);
             cServlets = typeof(Servlet).Assembly.GetTypes()
@@ -29,11 +30,20 @@ namespace Authentic.Stubs
         }
 
         public int Port { get; }
-        /// <summary>Port du serveur de push (WebSocket), Port + 1 par défaut</summary>
+        /// <summary>Port du serveur de push (WebSocket), un port libre par défaut</summary>
         public int PortPush { get; }
         /// <summary>Dossier des données servies (chaque zone, chaque aire y a son dossier)</summary>
         public string DossierDonnees { get; }
         public string Url => "http://127.0.0.1:" + Port + "/";
+
+        public static int PortLibre()
+        {
+            TcpListener lEcoute = new TcpListener(IPAddress.Loopback, 0);
+            lEcoute.Start();
+            int lPort = ((IPEndPoint)lEcoute.LocalEndpoint).Port;
+            lEcoute.Stop();
+            return lPort;
+        }
 
         /// <summary>Le servlet de type T (pour les tests en processus)</summary>
         public T GetServlet<T>() where T : Servlet

@@ -1,6 +1,6 @@
 // Stand-in for the office's Authentic server: the push server that Asp.ModPush subscribes to.
-// Subscribers open ws://127.0.0.1:PORTPUSH/push?X-Atmosphere-...&k=v (PORTPUSH is PORT+1 unless
-// given); each gets its tracking id first ("id|0|X|"), then every published message as "id|body".
+// Subscribers open ws://127.0.0.1:PORTPUSH/push?X-Atmosphere-...&k=v (PORTPUSH: ServeurAuthentic.PortPush,
+// PORT+1 from the command line); each gets its tracking id first ("id|0|X|"), then every published message as "id|body".
 // GET http://127.0.0.1:PORTPUSH/push?X-Atmosphere-Transport=close&X-Atmosphere-tracking-id=id closes
 // that subscription. A message is published by POST http://127.0.0.1:PORT/push/ (body = the
 // message), or in-process by Publier; the reply is the number of subscribers reached.
