@@ -520,12 +520,12 @@ namespace Authentic.Portail.Services.Rest
         }
 
         /// <summary>
-        /// Maps the server's numeric situation code onto E_EtatAase. Codes 1 to 11, 13 to 17, 19
-        /// and 51 each have a named state.
+        /// Maps the server's numeric situation code onto E_EtatAase. Codes 1 to 17, 19 and 51 each
+        /// have a named state.
         /// </summary>
         public E_EtatAase Convert_EtatAASE(int pVal)
         {
-            // Returned unchanged for any code not listed below, such as 12, 18 or 0. It is the
+            // Returned unchanged for any code not listed below, such as 18 or 0. It is the
             // enum's zero value, whichever member that is, so an unknown code cannot be told apart
             // from that member.
             E_EtatAase etatRetour = 0;
@@ -564,6 +564,9 @@ namespace Authentic.Portail.Services.Rest
                     break;
                 case 11:
                     etatRetour = E_EtatAase.TEST_VALIDE;
+                    break;
+                case 12:
+                    etatRetour = E_EtatAase.ACTE_AUTHENTIC;
                     break;
                 case 13:
                     etatRetour = E_EtatAase.MICEN_NOUVEAU;
