@@ -73,9 +73,11 @@ namespace Authentic.Utile
                     src.CopyTo(dest.FullName, overwrite);
                 else
                 {
-                    var tmp = src.CopyTo(dest.FullName + ".tmp", true);
                     dest.Refresh();
-                    if (dest.Exists && overwrite)
+                    if (dest.Exists && !overwrite)
+                        return false;
+                    var tmp = src.CopyTo(dest.FullName + ".tmp", true);
+                    if (dest.Exists)
                         dest.Delete();
                     tmp.MoveTo(dest.FullName);
                 }
