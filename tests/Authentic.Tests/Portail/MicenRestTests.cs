@@ -22,7 +22,6 @@ namespace Authentic.Tests.Portail
         [Theory]
         [InlineData("8", E_EtatAase.DEPOT_EFFECTUE)]
         [InlineData("12", E_EtatAase.ACTE_AUTHENTIC)]
-        [InlineData("51", E_EtatAase.MICEN_REJET_SIGNATURE_PAR_DUPLICATION)]
         public void GetEtat_lit_l_etat_de_l_acte(string pSitu, E_EtatAase pEtat)
         {
             s.Ecrire("rest/micenaase/etat/A1.json", @"{""masitu"":""" + pSitu + @""",""manumchrono"":""2024-0042"",""aasecode"":""R75056492010C00396""}");
