@@ -339,6 +339,7 @@ namespace Authentic.Windows.Installation
 
             try
             {
+                stockFile.Refresh();
                 if (stockFile.Exists) stockFile.Delete();
                 if (Directory.Exists(repertoireDestTemporaire + "\\Pelvimex")) Directory.Delete(repertoireDestTemporaire + "\\Pelvimex", true);
             }

@@ -25,7 +25,7 @@ namespace Authentic.Windows.Installation
                     throw new Exception(embeddedResource + " is not found in Embedded Resources.");
                         
 
-                ba = new byte[(int) stm.Length + 1];
+                ba = new byte[(int) stm.Length];
                 stm.Read(ba, 0, (int) stm.Length);
                 try
                 {

@@ -105,6 +105,7 @@ namespace Authentic.Tests.Installation
                 Assert.Equal(0, Main("INSTALL|" + lServeur.Url + "|VISIBLE"));
                 Assert.Equal("nouveau", File.ReadAllText(@"C:\/Pelvimex/Authentic/Exe/nouveau.txt"));
                 Assert.Equal("version 2", File.ReadAllText(@"C:\/Pelvimex/Authentic/Exe/change.txt"));
+                Assert.False(File.Exists(@"C:\Pelvimex\InstallPoste\Tmp\InstallPoste.zip"));
                 Assert.True(Directory.Exists(@"C:\/Pelvimex/Authentic/Exe/Vide"));
                 Assert.Equal(lDatePareil, File.GetLastWriteTime(@"C:\/Pelvimex/Authentic/Fichiers/pareil.txt"));
                 // un fichier Startup reçu : les modèles Word sont recopiés dans le STARTUP de Word
