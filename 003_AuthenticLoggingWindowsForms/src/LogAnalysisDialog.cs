@@ -363,10 +363,14 @@ namespace Authentic.Logging.Windows.Forms
                             // place of the duration picker.
                             var bouton = new DataGridViewButtonCell();
                             bouton.Value = "Activer";
-                            rowItem.Cells["ColumnDesactBt"] = bouton;
+                            // RemoveAt and Insert, since under Mono the cell indexer's setter inserts
+                            // the cell instead of replacing the column's cell.
+                            rowItem.Cells.RemoveAt(DataGridView1.Columns["ColumnDesactBt"].Index);
+                            rowItem.Cells.Insert(DataGridView1.Columns["ColumnDesactBt"].Index, bouton);
                             var combo = new DataGridViewTextBoxCell();
                             combo.Value = endTime.ToString();
-                            rowItem.Cells["ColumnDesactCb"] = combo;
+                            rowItem.Cells.RemoveAt(DataGridView1.Columns["ColumnDesactCb"].Index);
+                            rowItem.Cells.Insert(DataGridView1.Columns["ColumnDesactCb"].Index, combo);
                         }
                     }
                 }
