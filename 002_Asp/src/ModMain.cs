@@ -47,7 +47,7 @@ namespace Asp
                     String lFichierDest = lReqParams[3];
                     if (lVerbe.ToUpper() == "DELETE") File.Delete(lFichierSource);
                     else if (lVerbe.ToUpper() == "COPY") File.Copy(lFichierSource, lFichierDest, true);
-                    else if (lVerbe.ToUpper() == "RENAME") File.Move(lFichierSource, Path.GetDirectoryName(lFichierSource) + @"\" + lFichierDest);
+                    else if (lVerbe.ToUpper() == "RENAME") File.Move(lFichierSource, Path.GetDirectoryName(lFichierSource) + Path.DirectorySeparatorChar + lFichierDest);
                 }
                      // transfert de fichier avec les anciennes versions, 1 à 4 params
                 else if (lReqParams.Count() == 4)
@@ -160,7 +160,7 @@ namespace Asp
                 // Builds "seconds,fraction" text that is parsed with the current culture, so it
                 // depends on a comma decimal separator. Whole minutes are ignored. For example, 2
                 // s and 500 ms gives "2,500000", which is 2.5.
-                Double lTemps = Convert.ToDouble(Convert.ToString(lTsDiff.Seconds) + "," + Convert.ToString(lTsDiff.Milliseconds * 1000));
+                Double lTemps = Convert.ToDouble(Convert.ToString(lTsDiff.Seconds) + "," + (lTsDiff.Milliseconds * 1000).ToString("000000"));
                 // A zero time gives infinity and does not throw.
                 lDebit = lSize / lTemps;
                 //Pour laisser du temps au fichier pour fermer.

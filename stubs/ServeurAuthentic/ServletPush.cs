@@ -40,6 +40,8 @@ namespace Authentic.Stubs
 
         private WebSocketSessionManager Sessions => cServeurWs.WebSocketServices[KChemin].Sessions;
 
+        public int NombreAbonnes => Sessions.ActiveIDs.Count();
+
         /// <summary>Relaie pMessage à chaque abonné ouvert ; rend le nombre d'abonnés atteints.</summary>
         public int Publier(string pMessage)
         {
