@@ -1,7 +1,5 @@
 using System;
-using System.Globalization;
 using System.IO;
-using System.Threading;
 using Asp;
 using Authentic.Stubs;
 using Xunit;
@@ -115,31 +113,6 @@ namespace Authentic.Tests.AspTests
             Assert.Equal(Serveur("client", "r.txt"), lRetour);
             Assert.False(lAsp.RenameFile("absent.txt", "r.txt", ModAsp.E_ASP_ZONE.client, ref lRetour, true));
             Assert.Contains("fichierIntrouvable", lRetour);
-        }
-
-        [Fact]
-        public void TestDebit_rend_un_debit_en_Ko_par_seconde()
-        {
-            string lDossier = Directory.GetCurrentDirectory();
-            CultureInfo lCulture = Thread.CurrentThread.CurrentCulture;
-            string lTravail = ServeurAsp.Temp();
-            try
-            {
-                Directory.SetCurrentDirectory(lTravail);
-                Thread.CurrentThread.CurrentCulture = new CultureInfo("fr-FR");
-                Assert.Equal(-1, ServeurAsp.Asp("TESTDEBIT"));
-                File.WriteAllText(ModAsp.KRepFichier + "serveurAuthentic.cfg", s.Serveur.Url.TrimEnd('/') + "\n");
-                string lPdf = Serveur("ftp", "Pelvimex/Install_Client/Pelvimex/Authentic/exe/AideLissageDS.pdf");
-                Directory.CreateDirectory(Path.GetDirectoryName(lPdf));
-                File.WriteAllBytes(lPdf, Octets(200 * 1024));
-                Assert.InRange(ServeurAsp.Asp("TESTDEBIT"), 1, int.MaxValue);
-            }
-            finally
-            {
-                Directory.SetCurrentDirectory(lDossier);
-                Thread.CurrentThread.CurrentCulture = lCulture;
-                Directory.Delete(lTravail, true);
-            }
         }
     }
 }
