@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using Authentic.Stubs;
@@ -67,19 +66,10 @@ namespace Authentic.Tests.Installation
             File.SetLastWriteTime(pFichier, DateTime.Now.AddDays(-pAgeJours));
         }
 
-        private static int PortLibre()
-        {
-            TcpListener lEcoute = new TcpListener(IPAddress.Loopback, 0);
-            lEcoute.Start();
-            int lPort = ((IPEndPoint)lEcoute.LocalEndpoint).Port;
-            lEcoute.Stop();
-            return lPort;
-        }
-
         [Fact]
         public void Install_MetLePosteAJourDuServeur()
         {
-            ServeurAuthentic lServeur = new ServeurAuthentic(PortLibre(), Path.Combine(dossier, "serveur"));
+            ServeurAuthentic lServeur = new ServeurAuthentic(ServeurAuthentic.PortLibre(), Path.Combine(dossier, "serveur"));
             string lInstall = Path.Combine(lServeur.DossierDonnees, "rest", "installationPosteClient", "Pelvimex", "Authentic") + "/";
             Ecrire(lInstall + "Exe/nouveau.txt", "nouveau");
             Ecrire(lInstall + "Exe/change.txt", "version 2");
@@ -130,7 +120,7 @@ namespace Authentic.Tests.Installation
         {
             // un serveur dont la liste sort de C:\ : ces lignes sont ignorées, rien n'est demandé ensuite
             HttpListener lEcoute = new HttpListener();
-            string lUrl = "http://127.0.0.1:" + PortLibre() + "/";
+            string lUrl = "http://127.0.0.1:" + ServeurAuthentic.PortLibre() + "/";
             lEcoute.Prefixes.Add(lUrl);
             lEcoute.Start();
             int lRequetes = 0;

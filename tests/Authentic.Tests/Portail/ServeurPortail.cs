@@ -1,7 +1,5 @@
 using System;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using Authentic.Portail;
 using Authentic.Stubs;
 using Xunit;
@@ -16,12 +14,8 @@ namespace Authentic.Tests.Portail
 
         public ServeurPortail()
         {
-            TcpListener lLibre = new TcpListener(IPAddress.Loopback, 0);
-            lLibre.Start();
-            int lPort = ((IPEndPoint)lLibre.LocalEndpoint).Port;
-            lLibre.Stop();
             Donnees = Path.Combine(Path.GetTempPath(), "portail-" + Guid.NewGuid().ToString("N"));
-            cServeur = new ServeurAuthentic(lPort, Donnees);
+            cServeur = new ServeurAuthentic(ServeurAuthentic.PortLibre(), Donnees);
             cServeur.Start();
             Ecrire("rest/tokens.txt", Jeton);
         }
