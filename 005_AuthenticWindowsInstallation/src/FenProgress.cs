@@ -6,7 +6,9 @@ namespace Authentic.Windows.Installation
 {
     /// <summary>
     /// Fenêtre d'avancement de la mise à jour. Le travail tourne sur le même thread :
-    /// la fenêtre se repeint à chaque appel.
+    /// la fenêtre se repeint à chaque appel ; Avancer ne pousse l'avancement dans la barre et ne
+    /// repeint qu'au plus toutes les 100 ms, et quand le maximum est atteint (sous Mono, chaque
+    /// changement de valeur d'une barre visible coûte un aller-retour X).
     /// </summary>
     public class FenProgress : Form
     {
@@ -15,6 +17,10 @@ namespace Authentic.Windows.Installation
         private Label lblTexte;
 
         private ProgressBar barre;
+
+        private DateTime dernierePeinture = DateTime.MinValue;
+
+        private int avancement;
 
         #endregion
 
@@ -52,6 +58,7 @@ namespace Authentic.Windows.Installation
         /// </summary>
         public void SetMaximum(int maximum)
         {
+            avancement = 0;
             barre.Value = 0;
             barre.Maximum = System.Math.Max(maximum, 0);
             Repeindre();
@@ -62,14 +69,20 @@ namespace Authentic.Windows.Installation
         /// </summary>
         public void Avancer(int pas)
         {
-            barre.Value = System.Math.Min(barre.Value + pas, barre.Maximum);
-            Repeindre();
+            int avant = avancement;
+            avancement = System.Math.Min(avancement + pas, barre.Maximum);
+            if ((avancement == barre.Maximum && avant != avancement) || DateTime.UtcNow - dernierePeinture >= TimeSpan.FromMilliseconds(100))
+            {
+                barre.Value = avancement;
+                Repeindre();
+            }
         }
 
         private void Repeindre()
         {
             Refresh();
             Application.DoEvents();
+            dernierePeinture = DateTime.UtcNow;
         }
     }
 }

@@ -104,16 +104,16 @@ namespace Authentic.Utile.IO
 
 		public void ReleaseCacheBefore(Int64 position)
 		{
-			// The buffer is dropped only when the release point is the current position; Peek or
-			// Read then rebuild it empty from there. Any other later position just raises the
-			// floor that Position may not go below.
+			// The buffer is trimmed only when the release point is the current position: what lies
+			// before it is dropped and what is cached after it is kept, so reading goes on unchanged.
+			// Any other later position just raises the floor that Position may not go below.
 			if (position == this._absolutePosition)
 			{
 				this._cacheReleaseAbsolutePosition = position;
-				this._cachedDataLength = 0;
+				this._stringBuilder?.Remove(0, (Int32)this._memoryPosition);
+				this._cachedDataLength -= (Int32)this._memoryPosition;
 				this._memoryPosition = 0;
 				this._memoryStartPosition = this._absolutePosition;
-				this._stringBuilder = null;
 			}
 			else if (position >= this._cacheReleaseAbsolutePosition)
 			{

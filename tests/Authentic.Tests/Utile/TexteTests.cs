@@ -88,6 +88,21 @@ namespace Authentic.Tests.Utile
         }
 
         [Fact]
+        public void CachedTextReader_ReleaseAtPositionKeepsWhatIsCachedAfter()
+        {
+            var r = new CachedTextReader(new System.IO.StringReader("abcdefgh"));
+            Assert.Equal("abc", r.ReadSlice(3));
+            Assert.Equal('d', r.Peek());
+            r.ReleaseCacheBefore(3);
+            Assert.Equal("def", r.ReadSlice(3));
+            var s = new CachedTextReader("abcdefgh");
+            Assert.Equal("abc", s.ReadSlice(3));
+            s.ReleaseCacheBefore(3);
+            Assert.Equal("def", s.ReadSlice(3));
+            Assert.Throws<IndexOutOfRangeException>(() => s.Position = 2);
+        }
+
+        [Fact]
         public void Relationships_DictionaryAndSelection()
         {
             var rel = new DictionaryQualifiedRelationship<string, int>(new Dictionary<string, int> { { "a", 1 } });
