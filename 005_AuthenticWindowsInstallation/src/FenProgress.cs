@@ -69,9 +69,8 @@ namespace Authentic.Windows.Installation
         /// </summary>
         public void Avancer(int pas)
         {
-            int avant = avancement;
             avancement = System.Math.Min(avancement + pas, barre.Maximum);
-            if ((avancement == barre.Maximum && avant != avancement) || DateTime.UtcNow - dernierePeinture >= TimeSpan.FromMilliseconds(100))
+            if ((avancement == barre.Maximum && barre.Value != avancement) || DateTime.UtcNow - dernierePeinture >= TimeSpan.FromMilliseconds(100))
             {
                 barre.Value = avancement;
                 Repeindre();
