@@ -96,8 +96,8 @@ namespace Authentic.Utile {
         }
       }
       // The end was reached before startIndex, so the start was out of range; a startIndex equal
-      // to the length also throws here.
-      if(index < startIndex)
+      // to the length (0 for an empty sequence) is allowed, as for String.IndexOf.
+      if(index + 1 < startIndex)
         throw new ArgumentOutOfRangeException("startIndex");
       return -1;
     }

@@ -347,8 +347,7 @@ namespace Authentic.Utile
             if (obj is FileExtension)
             {
                 FileExtension that = (FileExtension)obj;
-                // Equals ignores case, while == below compares case-sensitively, so "TXT" and
-                // "txt" are Equals but not ==.
+                // Equals ignores case, as == below does, so "TXT" and "txt" are equal.
                 return string.Compare(Extension, that.Extension, true) == 0;
             }
             else return false;
@@ -363,12 +362,12 @@ namespace Authentic.Utile
 
         public static bool operator ==(FileExtension g, FileExtension d)
         {
-            return g.Extension == d.Extension;
+            return string.Compare(g.Extension, d.Extension, true) == 0;
         }
 
         public static bool operator !=(FileExtension g, FileExtension d)
         {
-            return g.Extension != d.Extension;
+            return !(g == d);
         }
         #endregion
 

@@ -215,7 +215,7 @@ namespace Authentic.Utile {
     /// </summary>
     public static string ConvertFileToBase64(string fileName) {
       StringBuilder base64 = new StringBuilder();
-      FileStream fStream = File.Open(fileName, FileMode.Open);
+      FileStream fStream = File.Open(fileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
       // 57000 is a multiple of 3, so every block except the last encodes without padding and the
       // lines join into one valid Base64 text.
       int blockSize = 57000;

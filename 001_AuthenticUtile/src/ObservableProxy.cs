@@ -87,8 +87,8 @@ namespace Authentic.Utile {
     /// </summary>
     public bool HasValue {
       // Only the directly stored value counts, so a delegated proxy reports false even when its
-      // source holds a value, and a value type always reports true.
-      get { return _value != null; }
+      // source holds a value; a value type reports false while its value is the default.
+      get { return !System.Collections.Generic.EqualityComparer<T>.Default.Equals(_value, default(T)); }
     }
 
     /// <summary>

@@ -40,7 +40,7 @@ namespace Authentic.Utile
    /// Looks only at the local field, so a proxy that reads through a function or a delegate reports
    /// false.
    /// </summary>
-   public bool HasValue { get { return (_value != null); } }
+   public bool HasValue { get { return !System.Collections.Generic.EqualityComparer<T>.Default.Equals(_value, default(T)); } }
 
    public T Value {
          get 

@@ -174,9 +174,7 @@ namespace Authentic.Utile {
       // The bound stops once the rest is shorter than the search text; a match moves past its own
       // length, so "aaaa" holds "aa" twice.
       while(currentIndex >= 0 && currentIndex < (s.Length - searchedString.Length + 1)) {
-        // This uses the string overload of IndexOf, which compares with the current culture rather
-        // than ordinally.
-        currentIndex = s.IndexOf(searchedString, currentIndex);
+        currentIndex = s.IndexOf(searchedString, currentIndex, StringComparison.Ordinal);
         if(currentIndex >= 0) {
           count++;
           currentIndex += searchedString.Length;

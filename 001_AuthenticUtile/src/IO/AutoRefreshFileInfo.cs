@@ -91,8 +91,8 @@ namespace Authentic.Utile.IO
 		{
 			get
 			{
-				// The parent wrapper is built on first use and reused afterwards.
-				if (this._arDirectoryInfo.HasValue() == false)
+				// The parent wrapper is built on first use and reused while the file stays in that folder.
+				if (this._arDirectoryInfo.HasValue() == false || this._arDirectoryInfo.FullName != this._fileInfo.DirectoryName)
 					this._arDirectoryInfo = new AutoRefreshDirectoryInfo(this._fileInfo.Directory);
 				
 				return this._arDirectoryInfo;
@@ -434,8 +434,9 @@ namespace Authentic.Utile.IO
 		{
 			DirectoryInfo dir = this._fileInfo.Directory;
 
-			// The test is a case-insensitive prefix match on the full directory paths.
-			return dir.FullName.StartsWith(parentDir.FullName, StringComparison.OrdinalIgnoreCase);
+			// The test is a case-insensitive prefix match on the full directory paths, each ended by a
+			// separator so that a sibling such as "dossier2" is not taken for a child of "dossier".
+			return (dir.FullName.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar).StartsWith(parentDir.FullName.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase);
 		}
 
 		/// <summary>

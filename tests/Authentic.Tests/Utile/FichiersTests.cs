@@ -110,7 +110,8 @@ namespace Authentic.Tests.Utile
             FileHelper.SetFic(fi, "été");
             Assert.Equal(new byte[] { 0xC3, 0xA9 }, File.ReadAllBytes(fi.FullName).Take(2));
             Assert.Equal("été", FileHelper.GetFic(fi));
-            Assert.Equal("été", FileHelper.ConvertBase64ToString(FileHelper.ConvertFileToBase64(fi)));
+            using (new FileStream(fi.FullName, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite))
+                Assert.Equal("été", FileHelper.ConvertBase64ToString(FileHelper.ConvertFileToBase64(fi)));
             Assert.Equal("abc", FileHelper.ConvertBase64ToString(FileHelper.ConvertStringToBase64("abc")));
             Assert.Throws<FileNotFoundException>(() => FileHelper.GetFic(Path.Combine(tmp.FullName, "absent.txt")));
         }
@@ -142,6 +143,8 @@ namespace Authentic.Tests.Utile
             Assert.Equal(3, fi.Length);
             Assert.Equal("900150983cd24fb0d6963f7d28e17f72", fi.MD5);
             Assert.True(fi.IsChildOf(tmp.AsAutoRefreshDirectoryInfo()));
+            Assert.False(fi.IsChildOf(new AutoRefreshDirectoryInfo(Path.Combine(tmp.FullName, "x", "f"))));
+            Assert.False(AutoRefreshFileInfo.For(tmp.FullName + "2/f.txt").IsChildOf(tmp.AsAutoRefreshDirectoryInfo()));
             Assert.True(fi.TryDelete());
             Assert.True(fi.TryDelete());
             Assert.False(fi.TryComputeMD5(out var md5));

@@ -55,6 +55,8 @@ namespace Authentic.Tests.Utile
             Assert.Equal(3, h.IndexOf("l", 3));
             Assert.Equal(-1, h.IndexOf("lo!"));
             Assert.True(h.Contains("ello"));
+            Assert.False("".AsCharEnumerationHelper().Contains("a"));
+            Assert.Equal(-1, h.IndexOf("h", 5));
             Assert.Throws<ArgumentOutOfRangeException>(() => h.IndexOf("h", 9));
             Assert.Throws<ArgumentException>(() => h.IndexOf("h", 0, StringComparison.OrdinalIgnoreCase));
         }

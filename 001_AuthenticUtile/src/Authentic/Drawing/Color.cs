@@ -53,9 +53,8 @@ namespace Authentic.Drawing
             RedIntensity = red;
             GreenIntensity = green;
             BlueIntensity = blue;
-            // Every instance gets IsCommon = true, including colours created by Of, which
-            // overrides the false initializer.
-            IsCommon = true;
+            // Only the named colours of the registry are common; those created by Of are not.
+            IsCommon = commonName != null;
         }
 
         /// <summary>

@@ -246,10 +246,10 @@ namespace Authentic.Math.Arithmetique
                     return "Le quart";
                 else if (tempFrac.cNumerateur == 3 && tempFrac.cDenominateur == 4)
                     return "Les trois quarts";
-                else if (cNumerateur == 1)
-                    return "Le " + cDenominateur + "ème";
+                else if (tempFrac.cNumerateur == 1)
+                    return "Le " + tempFrac.cDenominateur + "ème";
                 else
-                    return "Les " + ToString() + "ème";
+                    return "Les " + tempFrac.ToString() + "ème";
             }
         }
 
