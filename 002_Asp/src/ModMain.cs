@@ -148,9 +148,9 @@ namespace Asp
                     lFichierLocalCibleRef = lFichierLocalCible.Replace("*", lCpt.ToString());
                     while (lSize < lSizeMax & lCpt < 20)
                     {
-                        lVAD.GetFile(lFichierServeur, lFichierLocalCibleRef, lAspZone, ref lIdSession, false);
-                        // The size is counted even if that download failed.
-                        lSize += lTaille;
+                        // Only a download that succeeded is counted.
+                        if (lVAD.GetFile(lFichierServeur, lFichierLocalCibleRef, lAspZone, ref lIdSession, false))
+                            lSize += lTaille;
                         lCpt += 1;
                         lFichierLocalCibleRef = lFichierLocalCible.Replace("*", lCpt.ToString());
                     }

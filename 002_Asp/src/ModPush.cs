@@ -8,8 +8,7 @@ namespace Asp
 {
     /// <summary>
     /// Client for a push notification server reached over a WebSocket, with automatic reopening
-    /// after an unrequested close. Instances share one static relaunch timer, so creating a second
-    /// instance replaces the timer of the first.
+    /// after an unrequested close. Each instance has its own relaunch timer.
     /// </summary>
     public class ModPush
     {
@@ -24,7 +23,7 @@ namespace Asp
         //timer
         static int IntervalTempsEntreDeuxRelances = 2000;
         //defini le temps de pause entre deux fermetures et relance de websoocket en ms
-        private static System.Timers.Timer TimerRelance;
+        private System.Timers.Timer TimerRelance;
         //defini si une reprise du websocker est autorisee neutralise une reprise en double
         public bool relanceAutorise;
         //defini si le timer est encours
@@ -81,8 +80,8 @@ namespace Asp
             // on encode l'autorisation de reprise du timer
             relanceAutorise = true;
             // Both conditions are needed. @params is set only once Demarrer has received
-            // parameters, and timerEncours is true only when a close scheduled this restart or no
-            // Demarrer has cleared the flag since.
+            // parameters, and timerEncours is true only when a close scheduled this restart and no
+            // opening by Demarrer has cleared the flag since.
             if (@params != null && timerEncours) //neutralise une seconde reprise en parallele
             {
                 ModTrace.WriteTrace("redémarrage du websocket après " + IntervalTempsEntreDeuxRelances.ToString() + " millisecondes = [" + DateTime.UtcNow + "]");
@@ -109,22 +108,26 @@ namespace Asp
                 // The tracking id is the one from the last received message, so the server can
                 // identify which subscription to close.
                 string lQuery = "?X-Atmosphere-Transport=close&X-Atmosphere-tracking-id=" + trackingid + "&_=" + milliseconds;
-                // The close request always uses plain http, even when the socket was opened with
-                // wss.
-                var lURL = "http://" + targetUri + lQuery;
+                // The close request uses https when the socket was opened with wss.
+                var lURL = (fSecurite ? "https://" : "http://") + targetUri + lQuery;
 
                 HttpWebRequest lRequest = (HttpWebRequest)WebRequest.Create(lURL);
                 lRequest.Method = "GET";
 
-                HttpWebResponse lResponse = (HttpWebResponse)lRequest.GetResponse();
-                lResponse.Close();
-
-
-                ModTrace.WriteTrace("Arret de l'écoute du webSocket");
-                // WebSoc is null if Demarrer never ran, and the resulting exception is only
-                // logged. The close fires WebSocket_Fermeture, which schedules a restart unless
-                // ValidationFinPush was called first.
-                WebSoc.Close(); 
+                try
+                {
+                    HttpWebResponse lResponse = (HttpWebResponse)lRequest.GetResponse();
+                    lResponse.Close();
+                }
+                finally
+                {
+                    ModTrace.WriteTrace("Arret de l'écoute du webSocket");
+                    // The socket is closed even when the close request failed. WebSoc is null if
+                    // Demarrer never ran, and the resulting exception is only logged. The close
+                    // fires WebSocket_Fermeture, which schedules a restart unless
+                    // ValidationFinPush was called first.
+                    WebSoc.Close();
+                }
             }
             catch (Exception er)
             {
@@ -176,12 +179,12 @@ namespace Asp
                     ModTrace.WriteTrace("Creation d'une nouvelle instance WebSocket");
                 }
 
-                //on neutralise l'attente du timer, avant l'ouverture : la fermeture d'un essai qui
-                //échoue (serveur encore injoignable) programme ainsi la relance suivante
-                timerEncours = false;
                 // relanceAutorise is false while a restart is pending, which stops a manual start
-                // from racing with the timer.
+                // from racing with the timer: the pending restart is left to the timer.
                 if (WebSoc.State != WebSocketState.Open && relanceAutorise){
+                    //on neutralise l'attente du timer, avant l'ouverture : la fermeture d'un essai qui
+                    //échoue (serveur encore injoignable) programme ainsi la relance suivante
+                    timerEncours = false;
                     WebSoc.Open();
                     ModTrace.WriteTrace("Ouverture du WebSocket");
                 }
@@ -232,7 +235,7 @@ namespace Asp
         {
             try
             {
-                // On a requested close the static timer is disposed, so no instance can restart
+                // On a requested close the instance's timer is disposed, so it cannot restart
                 // after this.
                 if (messageFin)
                 {

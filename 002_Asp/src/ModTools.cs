@@ -47,11 +47,14 @@ namespace Asp
                 MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider();
                 byte[] retVal;
 
-                FileStream file = new FileStream(aFileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-                BinaryReader br = new BinaryReader(file);
-                byte[] data = br.ReadBytes((int)file.Length);
-                br.Close();
-                file.Close();
+                byte[] data;
+                using (FileStream file = new FileStream(aFileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+                {
+                    BinaryReader br = new BinaryReader(file);
+                    data = br.ReadBytes((int)file.Length);
+                    br.Close();
+                    file.Close();
+                }
 
                 retVal = md5.ComputeHash(data);
 

@@ -11,7 +11,7 @@ namespace Asp
     /// </summary>
     static class ModTrace
     {
-        static public Boolean gTracesActives = false;
+        static public Boolean gTracesActives = true;
         static public string gNomFichierTrace = @"ASPTrace.txt";
         static public FileStream gFicTraceStream;
         static public StreamWriter gFicTrace;
@@ -68,8 +68,6 @@ namespace Asp
         {
             const int kNbTry = 10;
 
-            // Tracing is forced on at every call, whatever the value set elsewhere.
-            gTracesActives = true;
             if (gTracesActives)
             {
                 int lCpt = 1;
@@ -80,9 +78,15 @@ namespace Asp
                     try
                     {
                         OpenTrace();
-                        ModTrace.gFicTrace.WriteLine($"{DateTime.Now.ToString("dd/MM/yyyy HH:mm:ss ffff")}-PID:{Process.GetCurrentProcess().Id.ToString().PadLeft(5, ' ')}-{ModTrace.gNomAppliTrace}-{aStr} ");
-                        ModTrace.gFicTrace.Flush();
-                        CloseTrace();
+                        try
+                        {
+                            ModTrace.gFicTrace.WriteLine($"{DateTime.Now.ToString("dd/MM/yyyy HH:mm:ss ffff")}-PID:{Process.GetCurrentProcess().Id.ToString().PadLeft(5, ' ')}-{ModTrace.gNomAppliTrace}-{aStr} ");
+                            ModTrace.gFicTrace.Flush();
+                        }
+                        finally
+                        {
+                            CloseTrace();
+                        }
                         break;
                     }
                     catch (Exception)

@@ -67,9 +67,14 @@ namespace Authentic.Tests.AspTests
         public void L_abonnement_reprend_quand_le_serveur_revient()
         {
             ModPush lPush = Abonner();
+            // another instance does not take over this one's restarts
+            new ModPush("127.0.0.1:1/push");
             s.Serveur.Stop();
+            // a start asked for while a restart is pending leaves it to the timer
+            Thread.Sleep(500);
+            lPush.Demarrer(new Dictionary<string, string> { { "utilisateur", "u1" } });
             // several 2 s attempts fail while the server is away
-            Thread.Sleep(9000);
+            Thread.Sleep(8500);
             s.Serveur = new ServeurAuthentic(s.Port, s.Donnees, s.Serveur.PortPush);
             s.Serveur.Start();
             Attendre(() => Push.NombreAbonnes == 1, 10000);
