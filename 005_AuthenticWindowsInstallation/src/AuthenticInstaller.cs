@@ -220,6 +220,8 @@ namespace Authentic.Windows.Installation
             catch (Exception e)
             {
                 log.Error("Echec lors du nettoyage de la mise à jour précédente : " + e.Message,e);
+                if (InstallationVisible)
+                    this.fen.Close();
                 throw e;
             }
             // Ajout liste des fichiers du zip à télécharger
@@ -250,6 +252,7 @@ namespace Authentic.Windows.Installation
                     this.fen.SetMaximum((int)(contentLength / 2.5 / bufferSize));
                 }
                 // Enregistrement du zip dans la destination finale 
+                using (getFilesStream)
                 using (FileStream dest = stockFile.Create())
                 {
                     int bytesRead = getFilesStream.Read(content,0,bufferSize);
@@ -263,11 +266,12 @@ namespace Authentic.Windows.Installation
                         }
                     }
                 }
-                getFilesStream.Close();
             }
             catch (Exception e)
             {
                 log.Error("Echec lors du téléchargement des fichiers d'installation : " + e.Message, e);
+                if (InstallationVisible)
+                    this.fen.Close();
                 throw e;
             }
 
@@ -555,7 +559,7 @@ namespace Authentic.Windows.Installation
             System.Threading.Thread.Sleep(500);
             System.Diagnostics.Process proc = new System.Diagnostics.Process();
             proc.StartInfo.FileName = "TASKKILL";
-            proc.StartInfo.Arguments = "/F /IM ctificho.exe";
+            proc.StartInfo.Arguments = "/F /IM CtiDalvanex.exe";
             proc.StartInfo.WindowStyle = System.Diagnostics.ProcessWindowStyle.Hidden;
             proc.Start();
             
@@ -589,8 +593,8 @@ namespace Authentic.Windows.Installation
             if (aMoteurVB != null)
             {
                 int result = aMoteurVB.Length;
-                if (result == 1)
-                    aMoteurVB[0].Kill();
+                for (int i = 0; i < result; i++)
+                    aMoteurVB[i].Kill();
             }
         }
 

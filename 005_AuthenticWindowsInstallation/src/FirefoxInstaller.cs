@@ -107,6 +107,9 @@ namespace Authentic.Windows.Installation
                                     }
                                     catch (Exception ex)
                                     {
+                                        // Echec : on remet l'ancienne installation navigateur
+                                        if (!Directory.Exists(FirefoxInstaller.NavigateurPath) && Directory.Exists(FirefoxInstaller.OldNavigateurPath))
+                                            Directory.Move(FirefoxInstaller.OldNavigateurPath, FirefoxInstaller.NavigateurPath);
                                     }
                                 }
                                 else
@@ -292,7 +295,8 @@ namespace Authentic.Windows.Installation
 
                 // Suppression du tous les fichiers g2ssionstore-backup
                 System.Threading.Thread.Sleep(1500);
-                string[] files = System.IO.Directory.GetFiles(Authentic.Windows.Installation.FirefoxInstaller.NavigateurPath + "Firefox" + "\\profils\\portable\\sessionstore-backups");
+                string sessionBackups = Authentic.Windows.Installation.FirefoxInstaller.NavigateurPath + "Firefox" + "\\profils\\portable\\sessionstore-backups";
+                string[] files = System.IO.Directory.Exists(sessionBackups) ? System.IO.Directory.GetFiles(sessionBackups) : new string[0];
                 foreach (string s in files)
                     try
                     {
