@@ -2,9 +2,10 @@
  * Sends archive commands to the servlet at servletMicen/ through the AccesAsp connection given to
  * the constructor. Every method takes the same path. It fills a commande=NAME&key=value string
  * with string.Format, passes it to SendWebRequest, and then returns the raw reply text or ignores
- * it. Exceptions never reach the caller: each one is logged, and the method returns whatever the
- * reply variable held, which is an empty string when the request itself threw. Replies are not
- * parsed here, so callers read the returned text themselves.
+ * it. ChangerEtat and RegenererXml, which return nothing, log and rethrow a failed request; the
+ * other methods log it and return whatever the reply variable held, which is an empty string when
+ * the request itself threw. Replies are not parsed here, so callers read the returned text
+ * themselves.
  */
 using System;
 using Authentic.Portail.Data;
@@ -40,8 +41,8 @@ namespace Authentic.Portail.Services
         }
 
 		/// <summary>
-		/// Fire-and-forget: the reply is read into retour but never returned, so the caller cannot
-		/// tell whether the state change was accepted.
+		/// The reply is read into retour but never returned; a failed request is logged and
+		/// rethrown, so the caller learns that the state did not change.
 		/// </summary>
 		public void ChangerEtat(string idActe, string idAASE, string chrono, string idSeance, E_EtatAase etat)
 			{
@@ -65,11 +66,12 @@ namespace Authentic.Portail.Services
 			catch (Exception ex)
 				{
 				log.Error("ERREUR changeEtat", ex);
+				throw;
 				}
 			}
 
 		/// <summary>
-		/// Passes the file name as given inside the parameter string and returns the servlet's
+		/// Passes the file name, URL-encoded, inside the parameter string and returns the servlet's
 		/// reply text.
 		/// </summary>
 		public string AjouterAnnexeV4(string idActe, string pNomFichier)
@@ -82,7 +84,7 @@ namespace Authentic.Portail.Services
 				url = "servletMicen/";
 				sCodeParam = "commande={0}&idActe={1}&nomFichier={2}";
 
-				sCodeParam = string.Format(sCodeParam, "AJ_ANN_V4", idActe, pNomFichier);
+				sCodeParam = string.Format(sCodeParam, "AJ_ANN_V4", idActe, Uri.EscapeDataString(pNomFichier));
 
 				log.Info("Serveur ==> [" + sCodeParam + "]");
 				retour = this.Asp.SendWebRequest(url, sCodeParam, true);
@@ -166,7 +168,7 @@ namespace Authentic.Portail.Services
 			}
 
 		/// <summary>
-		/// The reply is ignored, so success or failure is visible only in the log.
+		/// The reply is ignored; a failed request is logged and rethrown.
 		/// </summary>
 		public void RegenererXml(string idActe)
 			{
@@ -185,6 +187,7 @@ namespace Authentic.Portail.Services
 			catch (Exception ex)
 				{
 				log.Error("ERREUR demandeRecuperationAASEServeur", ex);
+				throw;
 				}
 			}
 

@@ -1,7 +1,7 @@
 /*
  * Sends filing commands to the teleproc servlet through the AccesAsp connection given to the
- * constructor. The reply is not read. Any exception is logged and swallowed, so the caller cannot
- * see a failure.
+ * constructor. The reply is not read. Any exception is logged and rethrown, so the caller sees a
+ * failure.
  */
 using System;
 using Authentic.Portail.Data;
@@ -46,6 +46,7 @@ namespace Authentic.Portail.Services
 			catch (Exception ex)
 				{
 				log.Error("ERREUR DesignerDepot", ex);
+				throw;
 				}
 			}
 		}

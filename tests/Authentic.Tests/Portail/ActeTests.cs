@@ -35,6 +35,9 @@ namespace Authentic.Tests.Portail
             string lDoc = ServeurPortail.Temp();
             Assert.True(cActes.GetActe("41", "2", new FileInfo(lDoc)));
             Assert.Equal("version deux", File.ReadAllText(lDoc));
+            // 404 for a version the server does not hold: false, and the document is left as it was
+            Assert.False(cActes.GetActe("41", "9", new FileInfo(lDoc)));
+            Assert.Equal("version deux", File.ReadAllText(lDoc));
         }
 
         public static TheoryData<string, Func<ActeService, string, FileInfo, bool>, Func<ActeService, string, FileInfo, bool>> Paires =>
@@ -55,6 +58,9 @@ namespace Authentic.Tests.Portail
             File.WriteAllBytes(lEnvoi, lOctets);
             Assert.True(pPut(cActes, "7", new FileInfo(lEnvoi)));
             Assert.Equal(lOctets, File.ReadAllBytes(s.Chemin(pDossier + "7")));
+            // a refused token (401): false, and nothing is stored
+            Assert.False(pPut(new ActeService(new AuthenticToken(s.Url, "faux")), "9", new FileInfo(lEnvoi)));
+            Assert.False(File.Exists(s.Chemin(pDossier + "9")));
             Assert.True(pGet(cActes, "7", new FileInfo(lRecu)));
             Assert.Equal(lOctets, File.ReadAllBytes(lRecu));
             // 404 on the stream: false, and the target file is left as it was

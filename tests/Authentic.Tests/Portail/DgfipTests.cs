@@ -39,6 +39,8 @@ namespace Authentic.Tests.Portail
             Assert.True(lService.AutoriserRecupererFichier());
             // a refused token (401): the body is not "true", so false
             Assert.False(pService(new AuthenticToken(s.Url, "faux")).AutoriserRecupererFichier());
+            // the file sent with a refused token (401): false
+            Assert.False(pService(new AuthenticToken(s.Url, "faux")).EnvoyerFichier(lFichier));
         }
     }
 }

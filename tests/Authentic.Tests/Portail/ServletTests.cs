@@ -1,6 +1,8 @@
+using System;
 using System.IO;
 using Authentic.Portail.Services;
 using Authentic.Portail.Services.Rest;
+using Authentic.Stubs;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -43,6 +45,9 @@ namespace Authentic.Tests.Portail
             JObject lEtat = (JObject)JObject.Parse(File.ReadAllText(s.Chemin("servletMicen/etats.json")))["50"];
             Assert.Equal(8, (int)lEtat["ETAT"]);
             Assert.Equal("C7", (string)lEtat["CHRONOMICEN"]);
+            // a server that cannot be reached: the state change is raised as failed
+            var lInjoignable = new MicenService(new Asp.AccesAsp("http://127.0.0.1:" + ServeurAuthentic.PortLibre() + "/fichiers/"));
+            Assert.ThrowsAny<Exception>(() => lInjoignable.ChangerEtat("50", "A50", "C7", "S1", E_EtatAase.DEPOT_EFFECTUE));
             Assert.Equal("1", lMicen.AjouterAnnexeV4("50", "plan.pdf"));
             Assert.Equal("2", lMicen.AjouterAnnexeV4("50", "diagnostic.pdf"));
             Assert.StartsWith("M1;Mention en marge", lMicen.GetMentions());
@@ -61,6 +66,8 @@ namespace Authentic.Tests.Portail
             string lSigne = s.Ecrire("rest/teleacte/depot/57/fluxSigne", "<signé/>");
             new TeleprocService(s.Asp).DesignerDepot("57");
             Assert.False(File.Exists(lSigne));
+            // the filing is no longer signed: the servlet's 404 reaches the caller
+            Assert.ThrowsAny<Exception>(() => new TeleprocService(s.Asp).DesignerDepot("57"));
         }
     }
 }

@@ -128,10 +128,17 @@ namespace Authentic.Portail.Services.Rest
                 // Both placeholders are filled, so deed 12 version 3 requests rest/acte/word/12/3.
                 request.AddUrlSegment(PARAM_VERSIONACTE, versionActe);
 
-                // DownloadData holds the whole body in memory before FileHelper.SetFicBytes writes
-                // it to the path of fichierDoc; true is returned once that write finishes, and no
-                // status code is consulted here.
-                FileHelper.SetFicBytes(fichierDoc.FullName, client.DownloadData(request));
+                // The whole body is held in memory. As in the other Get methods, any status other
+                // than 200 (0 for a network failure) is logged and returns false, leaving
+                // fichierDoc untouched; a 200 has FileHelper.SetFicBytes write the body to its path
+                // and returns true once that write finishes.
+                IRestResponse response = client.Execute(request);
+                if (response.StatusCode != HttpStatusCode.OK)
+                {
+                    log.Error("Erreur GetActe : status " + Conversions.ToString(Conversions.ToInteger(response.StatusCode)) + " " + response.StatusCode.ToString());
+                    return false;
+                }
+                FileHelper.SetFicBytes(fichierDoc.FullName, response.RawBytes);
                 return true;
             }
             catch (Exception pexp)
@@ -171,22 +178,21 @@ namespace Authentic.Portail.Services.Rest
                 if (hrStream.StatusCode == HttpStatusCode.OK)
                 {
                     // FileMode.Create replaces any existing file at that path or creates a new
-                    // one.
-                    var fStream = new FileStream(fichier.FullName, FileMode.Create, FileAccess.Write);
-
-                    // Read returns how many bytes it placed, or 0 at the end of the stream, and
-                    // only that many are written, so a 2500-byte body is copied as 1024, 1024 and
-                    // 452 bytes.
-                    for (; ; )
+                    // one. Leaving the using block closes the stream, flushing the written blocks
+                    // to disk before true is returned, and also when a read or a write throws.
+                    using (var fStream = new FileStream(fichier.FullName, FileMode.Create, FileAccess.Write))
                     {
-                        int c = hrStream.ResponseStream.Read(buffer, 0, cBuffer);
+                        // Read returns how many bytes it placed, or 0 at the end of the stream, and
+                        // only that many are written, so a 2500-byte body is copied as 1024, 1024 and
+                        // 452 bytes.
+                        for (; ; )
+                        {
+                            int c = hrStream.ResponseStream.Read(buffer, 0, cBuffer);
 
-                        if (c == 0) { break; }
-                        fStream.Write(buffer, 0, c);
+                            if (c == 0) { break; }
+                            fStream.Write(buffer, 0, c);
+                        }
                     }
-                    // Closing the stream flushes the written blocks to disk before true is
-                    // returned.
-                    fStream.Close();
                     return true;
                 }
                 else
@@ -226,9 +232,14 @@ namespace Authentic.Portail.Services.Rest
                 // path of this attachment id.
                 request.AddFile("file", fichier.FullName);
 
-                // The response is not inspected: true is returned for any status, and only an
-                // exception makes the call fail.
+                // Any status outside 2xx, including the 0 that RestSharp reports for a network
+                // failure, is logged and returns false, as an error status does in the Get methods.
                 IRestResponse response = client.Execute(request);
+                if (!response.IsSuccessful)
+                {
+                    log.Error("Erreur PutPieceJointe : status " + Conversions.ToString(Conversions.ToInteger(response.StatusCode)) + " " + response.StatusCode.ToString());
+                    return false;
+                }
                 return true;
             }
             catch (Exception pexp)
@@ -264,16 +275,16 @@ namespace Authentic.Portail.Services.Rest
                 // and any other status returns false without touching it.
                 if (hrStream.StatusCode == HttpStatusCode.OK)
                 {
-                    var fStream = new FileStream(fichier.FullName, FileMode.Create, FileAccess.Write);
-
-                    for (; ; )
+                    using (var fStream = new FileStream(fichier.FullName, FileMode.Create, FileAccess.Write))
                     {
-                        int c = hrStream.ResponseStream.Read(buffer, 0, cBuffer);
+                        for (; ; )
+                        {
+                            int c = hrStream.ResponseStream.Read(buffer, 0, cBuffer);
 
-                        if (c == 0) { break; }
-                        fStream.Write(buffer, 0, c);
+                            if (c == 0) { break; }
+                            fStream.Write(buffer, 0, c);
+                        }
                     }
-                    fStream.Close();
                     return true;
                 }
                 else
@@ -308,9 +319,14 @@ namespace Authentic.Portail.Services.Rest
                 // The file is posted as the part file to rest/mail/stream/ followed by idMail.
                 request.AddFile("file", fichier.FullName);
 
-                // As in PutPieceJointe, true is returned for any status, and only an exception
-                // makes the call fail.
+                // Any status outside 2xx, including the 0 that RestSharp reports for a network
+                // failure, is logged and returns false, as an error status does in the Get methods.
                 IRestResponse response = client.Execute(request);
+                if (!response.IsSuccessful)
+                {
+                    log.Error("Erreur PutMail : status " + Conversions.ToString(Conversions.ToInteger(response.StatusCode)) + " " + response.StatusCode.ToString());
+                    return false;
+                }
                 return true;
             }
             catch (Exception pexp)
@@ -345,16 +361,16 @@ namespace Authentic.Portail.Services.Rest
                 // idDossier into fichier; a non-200 status returns false.
                 if (hrStream.StatusCode == HttpStatusCode.OK)
                 {
-                    var fStream = new FileStream(fichier.FullName, FileMode.Create, FileAccess.Write);
-
-                    for (; ; )
+                    using (var fStream = new FileStream(fichier.FullName, FileMode.Create, FileAccess.Write))
                     {
-                        int c = hrStream.ResponseStream.Read(buffer, 0, cBuffer);
+                        for (; ; )
+                        {
+                            int c = hrStream.ResponseStream.Read(buffer, 0, cBuffer);
 
-                        if (c == 0) { break; }
-                        fStream.Write(buffer, 0, c);
+                            if (c == 0) { break; }
+                            fStream.Write(buffer, 0, c);
+                        }
                     }
-                    fStream.Close();
                     return true;
                 }
                 else
@@ -390,8 +406,14 @@ namespace Authentic.Portail.Services.Rest
                 // idDossier.
                 request.AddFile("file", fichier.FullName);
 
-                // True is returned for any status, and only an exception makes the call fail.
+                // Any status outside 2xx, including the 0 that RestSharp reports for a network
+                // failure, is logged and returns false, as an error status does in the Get methods.
                 IRestResponse response = client.Execute(request);
+                if (!response.IsSuccessful)
+                {
+                    log.Error("Erreur PutNoteDossier : status " + Conversions.ToString(Conversions.ToInteger(response.StatusCode)) + " " + response.StatusCode.ToString());
+                    return false;
+                }
                 return true;
             }
             catch (Exception pexp)
@@ -427,16 +449,16 @@ namespace Authentic.Portail.Services.Rest
                 // non-200 status returns false and leaves fichier untouched.
                 if (hrStream.StatusCode == HttpStatusCode.OK)
                 {
-                    var fStream = new FileStream(fichier.FullName, FileMode.Create, FileAccess.Write);
-
-                    for (; ; )
+                    using (var fStream = new FileStream(fichier.FullName, FileMode.Create, FileAccess.Write))
                     {
-                        int c = hrStream.ResponseStream.Read(buffer, 0, cBuffer);
+                        for (; ; )
+                        {
+                            int c = hrStream.ResponseStream.Read(buffer, 0, cBuffer);
 
-                        if (c == 0) { break; }
-                        fStream.Write(buffer, 0, c);
+                            if (c == 0) { break; }
+                            fStream.Write(buffer, 0, c);
+                        }
                     }
-                    fStream.Close();
                     return true;
                 }
                 else
@@ -472,9 +494,14 @@ namespace Authentic.Portail.Services.Rest
                 // idElement.
                 request.AddFile("file", fichier.FullName);
 
-                // True is returned for any status, and only an exception reaching the catch makes
-                // the call fail.
+                // Any status outside 2xx, including the 0 that RestSharp reports for a network
+                // failure, is logged and returns false, as an error status does in the Get methods.
                 IRestResponse response = client.Execute(request);
+                if (!response.IsSuccessful)
+                {
+                    log.Error("Erreur PutElement : status " + Conversions.ToString(Conversions.ToInteger(response.StatusCode)) + " " + response.StatusCode.ToString());
+                    return false;
+                }
                 return true;
             }
             catch (Exception pexp)

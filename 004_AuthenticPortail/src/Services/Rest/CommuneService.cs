@@ -129,9 +129,10 @@ namespace Authentic.Portail.Services.Rest
                 request.AddParameter("application/xml", aFichier, ParameterType.RequestBody);
                 IRestResponse response = client.Execute(request);
 
-                // The status is only logged. The method returns true whatever the status is and
-                // never returns false, because every failure surfaces as an exception.
+                // The status is logged. A status outside 2xx, or the 0 that RestSharp reports for
+                // a network failure, returns false; other failures surface as an exception.
                 log.Info("Retour [" + response.StatusCode.ToString() + "]"); 
+                if (!response.IsSuccessful) return false;
             }
             catch (Exception ex) 
             {

@@ -31,7 +31,7 @@ namespace Authentic.Portail.Services.Rest
         /// </summary>
         private string restUrl;
 
-        private static readonly ILog log = LogManager.GetLogger(typeof(TeleacteService));
+        private static readonly ILog log = LogManager.GetLogger(typeof(InstallService));
 
         private const string UrlGetListeProgramme = "rest/installationPosteClient";
 
@@ -125,22 +125,23 @@ namespace Authentic.Portail.Services.Rest
                 if (stream.StatusCode == System.Net.HttpStatusCode.OK)
                 {
                     // FileMode.Create replaces any existing file at that path instead of appending
-                    // to it.
-                    FileStream fsOut = new FileStream(fichier.FullName, FileMode.Create, FileAccess.Write);
-
-                    // Copies until Read returns 0, which marks the end of the body. For example, a
-                    // 2500-byte body is read as 1024, 1024 and 452 bytes, and then 0 stops the
-                    // loop. Each pass writes exactly the Length bytes it read.
-                    while (true)
+                    // to it. Leaving the using block closes the file, also when a read or a write
+                    // throws.
+                    using (FileStream fsOut = new FileStream(fichier.FullName, FileMode.Create, FileAccess.Write))
                     {
-                        int Length = stream.ResponseStream.Read(buffer, 0, BPF);
-                        if (Length == 0)
+                        // Copies until Read returns 0, which marks the end of the body. For example, a
+                        // 2500-byte body is read as 1024, 1024 and 452 bytes, and then 0 stops the
+                        // loop. Each pass writes exactly the Length bytes it read.
+                        while (true)
                         {
-                            break;
+                            int Length = stream.ResponseStream.Read(buffer, 0, BPF);
+                            if (Length == 0)
+                            {
+                                break;
+                            }
+                            fsOut.Write(buffer, 0, Length);
                         }
-                        fsOut.Write(buffer, 0, Length);
                     }
-                    fsOut.Close();
 
                 }
                 else
@@ -261,20 +262,20 @@ namespace Authentic.Portail.Services.Rest
 
                 if (stream.StatusCode == System.Net.HttpStatusCode.OK)
                 {
-                    // Same chunked copy as GetFile: FileMode.Create replaces any existing zip, and
-                    // the loop stops when Read returns 0.
-                    FileStream fsOut = new FileStream(fichierZip.FullName, FileMode.Create, FileAccess.Write);
-
-                    while (true)
+                    // Same chunked copy as GetFile: FileMode.Create replaces any existing zip, the
+                    // loop stops when Read returns 0, and the using block closes the file.
+                    using (FileStream fsOut = new FileStream(fichierZip.FullName, FileMode.Create, FileAccess.Write))
                     {
-                        int Length = stream.ResponseStream.Read(buffer, 0, BPF);
-                        if (Length == 0)
+                        while (true)
                         {
-                            break;
+                            int Length = stream.ResponseStream.Read(buffer, 0, BPF);
+                            if (Length == 0)
+                            {
+                                break;
+                            }
+                            fsOut.Write(buffer, 0, Length);
                         }
-                        fsOut.Write(buffer, 0, Length);
                     }
-                    fsOut.Close();
 
                 }
                 else

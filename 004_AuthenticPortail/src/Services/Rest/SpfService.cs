@@ -119,9 +119,10 @@ namespace Authentic.Portail.Services.Rest
                 // application/xml.
                 request.AddParameter("application/xml", monFichierPour_spfs, ParameterType.RequestBody);
                 IRestResponse response = client.Execute(request);
-                // The status is only logged: any HTTP answer, even an error, returns true, and
-                // only an exception makes the call fail.
+                // The status is logged. A status outside 2xx, or the 0 that RestSharp reports for
+                // a network failure, returns false; other failures surface as an exception.
                 log.Info("Retour [" + response.StatusCode.ToString() + "]");
+                if (!response.IsSuccessful) return false;
             }
             catch (Exception pexp)
             {

@@ -430,15 +430,16 @@ namespace Authentic.Portail.Services.Rest
                 if (HttpResponseStream.StatusCode == HttpStatusCode.OK)
                 {
                     // FileMode.Create truncates an existing file, so its old content is lost even
-                    // if the copy later fails.
-                    var fs = new FileStream(fichier.FullName, FileMode.Create, FileAccess.Write);
-                    while (true)
+                    // if the copy later fails; the using block closes the file in either case.
+                    using (var fs = new FileStream(fichier.FullName, FileMode.Create, FileAccess.Write))
                     {
-                        int taille = HttpResponseStream.ResponseStream.Read(buffer, 0, shift);
-                        if (taille == 0) break;
-                        fs.Write(buffer, 0, taille);
+                        while (true)
+                        {
+                            int taille = HttpResponseStream.ResponseStream.Read(buffer, 0, shift);
+                            if (taille == 0) break;
+                            fs.Write(buffer, 0, taille);
+                        }
                     }
-                    fs.Close();
                     return;
                 }
                 else
