@@ -38,14 +38,18 @@ namespace Authentic.Logging.Windows.Forms
         {
             bool append = true;
 
-            foreach (AuthenticLogger logger in listLogger)
+            // Under the lock, as other constructors and the window thread read and change the list.
+            lock (syncObj)
             {
-                if (Name.Equals(logger.Name))
-                    append = false;
-            }
+                foreach (AuthenticLogger logger in listLogger)
+                {
+                    if (Name.Equals(logger.Name))
+                        append = false;
+                }
 
-            if (append)
-                listLogger.Add(this);
+                if (append)
+                    listLogger.Add(this);
+            }
 
             if (LogAnalysisDialog == null && (!_isStarting || _isRunning))
             {
@@ -68,7 +72,8 @@ namespace Authentic.Logging.Windows.Forms
             {
                 // While the window is still starting, the logger is only in the list, which the
                 // window receives when it is built.
-                LogAnalysisDialog.AddLogger(this);
+                lock (syncObj)
+                    LogAnalysisDialog.AddLogger(this);
             }
         }
         #endregion

@@ -54,9 +54,7 @@ namespace Authentic.Logging.Windows.Forms
 
         protected override ILog CreateLogger(string loggerName)
         {
-            // The logger is named after NomAppliTrace rather than loggerName, so every created
-            // logger shares one name and the adapter constructor lists only the first.
-            AuthenticLoggerAdapter logger = new AuthenticLoggerAdapter(NomAppliTrace);
+            AuthenticLoggerAdapter logger = new AuthenticLoggerAdapter(loggerName);
             
             // Every logger gets the same configured settings, but only after construction, so it
             // has already registered with the window before Level or the file settings are

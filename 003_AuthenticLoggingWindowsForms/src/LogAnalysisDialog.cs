@@ -175,7 +175,7 @@ namespace Authentic.Logging.Windows.Forms
         }
 
         [System.Runtime.InteropServices.DllImport("user32")]
-        private static extern long SetForegroundWindow(int hwnd);
+        private static extern int SetForegroundWindow(int hwnd);
 
         /// <summary>
         /// Passes this form's window handle to the Win32 call declared above. Reading Handle
@@ -214,19 +214,22 @@ namespace Authentic.Logging.Windows.Forms
         {
             // Calls from other threads rerun AddLog on the UI thread and wait for its result. That
             // call already registers the source name, so the loop below normally finds it and
-            // returns res.
+            // returns res. The lock keeps it from reading the list while the UI thread adds to it.
             if (this.InvokeRequired)
             {
                 var res = (bool)this.Invoke(new LogHandler(AddLog), new object[] { log });
 
-                foreach (DevExpress.XtraEditors.Controls.CheckedListBoxItem obj in this.CheckedId.Properties.Items)
+                lock (this.CheckedId.Properties.Items)
                 {
-                    if (obj.Value.ToString() == log.LoggerName)
-                        return res;
-                }
+                    foreach (DevExpress.XtraEditors.Controls.CheckedListBoxItem obj in this.CheckedId.Properties.Items)
+                    {
+                        if (obj.Value.ToString() == log.LoggerName)
+                            return res;
+                    }
 
-                this.CheckedId.Properties.Items.Add(new DevExpress.XtraEditors.Controls.CheckedListBoxItem(log.LoggerName));
-                this.CheckedId.Properties.DropDownRows = this.CheckedId.Properties.Items.Count + 1;
+                    this.CheckedId.Properties.Items.Add(new DevExpress.XtraEditors.Controls.CheckedListBoxItem(log.LoggerName));
+                    this.CheckedId.Properties.DropDownRows = this.CheckedId.Properties.Items.Count + 1;
+                }
 
                 return res;
             }
@@ -285,14 +288,17 @@ namespace Authentic.Logging.Windows.Forms
 
             // Adds each new source name once to the checked source list used by the filter.
             // DropDownRows is kept one above the item count so every name fits without scrolling.
-            foreach (DevExpress.XtraEditors.Controls.CheckedListBoxItem obj in this.CheckedId.Properties.Items)
+            lock (this.CheckedId.Properties.Items)
             {
-                if (obj.Value.ToString() == log.LoggerName)
-                    return true;
-            }
+                foreach (DevExpress.XtraEditors.Controls.CheckedListBoxItem obj in this.CheckedId.Properties.Items)
+                {
+                    if (obj.Value.ToString() == log.LoggerName)
+                        return true;
+                }
 
-            this.CheckedId.Properties.Items.Add(new DevExpress.XtraEditors.Controls.CheckedListBoxItem(log.LoggerName));
-            this.CheckedId.Properties.DropDownRows = this.CheckedId.Properties.Items.Count + 1;
+                this.CheckedId.Properties.Items.Add(new DevExpress.XtraEditors.Controls.CheckedListBoxItem(log.LoggerName));
+                this.CheckedId.Properties.DropDownRows = this.CheckedId.Properties.Items.Count + 1;
+            }
 
             return true;
         }
@@ -485,11 +491,17 @@ namespace Authentic.Logging.Windows.Forms
                 if (RadioRegex.Checked)
                 {
                     // A new Regex is built for every entry tested, and Match succeeds on a hit
-                    // anywhere in the message. A pattern that does not parse makes the constructor
-                    // throw ArgumentException.
-                    Regex r = new Regex(TbContient.Text);
-                    if (!r.Match(log.Message).Success)
+                    // anywhere in the message. A pattern that does not parse matches no entry.
+                    try
+                    {
+                        Regex r = new Regex(TbContient.Text);
+                        if (!r.Match(log.Message).Success)
+                            result = false;
+                    }
+                    catch (ArgumentException)
+                    {
                         result = false;
+                    }
                 }
                 else
                 {
@@ -657,8 +669,8 @@ namespace Authentic.Logging.Windows.Forms
                 return;
             DataGridViewRow selectedRow = DataGridView1.Rows[e.RowIndex];
             AuthenticLogger.Log info = (AuthenticLogger.Log)selectedRow.Tag;
-            LogInfoPopup popup = new LogInfoPopup(info);
-            popup.ShowDialog(this);
+            using (LogInfoPopup popup = new LogInfoPopup(info))
+                popup.ShowDialog(this);
         }
 
         #endregion
@@ -785,8 +797,9 @@ namespace Authentic.Logging.Windows.Forms
 
         private void LogAnalysisDialog_FormClosing(object sender, FormClosingEventArgs e)
         {
-            // Saving here keeps silence changes made during the session.
-            Settings.Default.Save();
+            // Saving here keeps silence changes made during the session, and the filter and
+            // location too, as the adapters' window cancels its closing and only hides.
+            LogAnalysisDialog_FormClosed(sender, null);
         }
 
         /// <summary>

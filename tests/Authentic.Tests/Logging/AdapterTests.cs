@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using Authentic.Logging.Windows.Forms;
 using Common.Logging;
@@ -76,8 +77,8 @@ namespace Authentic.Tests.Logging
 
             string[] lLignes = File.ReadAllLines(Fichier);
             Assert.Equal(3, lLignes.Length);
-            Assert.Matches(Ligne("Info-Tests-visible"), lLignes[0]);
-            Assert.Matches(Ligne("Error-Tests-erreur"), lLignes[1]);
+            Assert.Matches(Ligne("Info-Exemple.Info-visible"), lLignes[0]);
+            Assert.Matches(Ligne("Error-Exemple.Info-erreur"), lLignes[1]);
             Assert.Equal("System.InvalidOperationException: boom", lLignes[2]);
 
             // The window got both entries; the exception line continues the error when read back.
@@ -87,10 +88,28 @@ namespace Authentic.Tests.Logging
             List<AuthenticLogger.Log> lRelus = ((AuthenticLogger)lLog).ReadTraceFile(false).ToList();
             Assert.Equal(new[] { "Info", "Error" }, lRelus.Select(l => l.Level.ToString()));
             Assert.Equal("erreur" + Environment.NewLine + "System.InvalidOperationException: boom", lRelus[1].Message);
-            Assert.Equal("Tests", lRelus[1].LoggerName);
+            Assert.Equal("Exemple.Info", lRelus[1].LoggerName);
 
             // A level that names no LogLevel lets everything through.
             Assert.True(Logger("abc").IsTraceEnabled);
+
+            // Loggers constructed on several threads at once each join the shared list once.
+            Task.WaitAll(Enumerable.Range(0, 4).Select(t => Task.Factory.StartNew(() =>
+            {
+                for (int i = 0; i < 300; i++)
+                    new AuthenticLoggerAdapter("Parallele." + t + "." + i);
+            }, TaskCreationOptions.LongRunning)).ToArray());
+            var lListe = (List<AuthenticLogger>)typeof(AuthenticLoggerAdapter).GetField("listLogger", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            Assert.Equal(1200, lListe.Count(l => l.Name.StartsWith("Parallele.")));
+
+            // Closing the window only hides it, and saves its filter all the same.
+            Settings.Default.NiveauFiltre = LogLevel.Off;
+            lFenetre.Invoke(new Action(() =>
+            {
+                lFenetre.FiltreEnCours = new LogAnalysisDialog.Filtre("Avertissements") { Niveau = LogLevel.Warn };
+                lFenetre.Close();
+            }));
+            Assert.Equal(LogLevel.Warn, Settings.Default.NiveauFiltre);
         }
 
         [Fact]

@@ -107,6 +107,10 @@ namespace Authentic.Tests.Logging
             lContient.Text = @"\d+$";
             lRafraichir.PerformClick();
             Assert.Equal(new[] { "echec 42" }, Messages());
+            // A pattern that does not parse matches no entry.
+            lContient.Text = "(";
+            lRafraichir.PerformClick();
+            Assert.Empty(Messages());
         }
 
         [Fact]
