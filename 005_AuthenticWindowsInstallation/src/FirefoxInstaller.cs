@@ -100,12 +100,12 @@ namespace Authentic.Windows.Installation
                                             {
                                                 File.Delete(@"C:\Pelvimex\Authentic\exe\majfirefox.txt");
                                             }
-                                            catch (Exception uex)
+                                            catch (Exception)
                                             {
                                             }
                                         }
                                     }
-                                    catch (Exception ex)
+                                    catch (Exception)
                                     {
                                         // Echec : on remet l'ancienne installation navigateur
                                         if (!Directory.Exists(FirefoxInstaller.NavigateurPath) && Directory.Exists(FirefoxInstaller.OldNavigateurPath))
@@ -131,7 +131,7 @@ namespace Authentic.Windows.Installation
                 {
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
         }
@@ -198,7 +198,7 @@ namespace Authentic.Windows.Installation
                 }
                 return true;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return false;
             }
@@ -302,7 +302,7 @@ namespace Authentic.Windows.Installation
                     {
                         System.IO.File.Delete(s);
                     }
-                    catch (Exception ex)
+                    catch (Exception)
                     {
 
                     }
