@@ -669,7 +669,7 @@ namespace Authentic.Windows.Installation
         {
             log.Info("purge des fichiers");
 
-            DateTime TodayDate = DateTime.Now.AddDays(-30);
+            DateTime DateLimite = DateTime.Now.AddDays(-30);
             string[] fileList = System.IO.Directory.GetFiles(Properties.Settings.Default.RepertoireTravail);
             FileInfo oFichier;
             // parcours des fichiers
@@ -682,7 +682,7 @@ namespace Authentic.Windows.Installation
 
                     try
                     {
-                        if (oFichier.LastWriteTime < TodayDate | oFichier.Extension.ToLower() == ".xml")
+                        if (oFichier.LastWriteTime < DateLimite | oFichier.Extension.ToLower() == ".xml")
                             File.Delete(Fichier);
                     }
                     catch
