@@ -18,19 +18,19 @@ namespace Asp
         public static int Main(string[] pCmdArgs)
         {
             ModTrace.WriteTrace(pCmdArgs[0]); 
-            int lInt = 0;
+            int lCodeRetour = 0;
             try
             {
                 //je consolide les paramètres potentiellement fractionnés, french rule les | ou # doivent etre cotés
-                String lString = " ";
+                String lLigneCommande = " ";
                 for (var lCmp = 0; lCmp <= pCmdArgs.Length - 1; lCmp++)
                 {
-                    lString = lString + pCmdArgs[lCmp] + " ";
+                    lLigneCommande = lLigneCommande + pCmdArgs[lCmp] + " ";
                 }
                 // The arguments are rejoined with single spaces and then split on "|", so one
                 // logical field may span several shell arguments.
-                lString = lString.Substring(1, lString.Length - 2); // on vire un espace à cause du préfixe de 1 blanfc et le normal final
-                String[] lReqParams = lString.Split('|'); //les paramètres sont séparés par |
+                lLigneCommande = lLigneCommande.Substring(1, lLigneCommande.Length - 2); // on vire un espace à cause du préfixe de 1 blanfc et le normal final
+                String[] lReqParams = lLigneCommande.Split('|'); //les paramètres sont séparés par |
                 //test débit
                 if (lReqParams.Count() == 1 & lReqParams[0] == "TESTDEBIT")
                 {
@@ -104,10 +104,10 @@ namespace Asp
                 ModTrace.WriteTraceException(er);
                 if (er.InnerException != null) ModTrace.WriteTraceException(er.InnerException);
                 //retour ligne de cmdArgs non interprétée
-                lInt = 1;
+                lCodeRetour = 1;
             }
 
-            return lInt;
+            return lCodeRetour;
         }
 
 
