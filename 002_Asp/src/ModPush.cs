@@ -338,11 +338,11 @@ namespace Asp
         {
             try
             {
-                int lInt_Return = -1;
+                int lPosition = -1;
                 // This is a plain text search, not JSON parsing: it finds the first quoted
                 // occurrence of the name anywhere in the text.
-                lInt_Return = pMessage.IndexOf("\"" + pNom + "\"");
-                if (lInt_Return == -1)
+                lPosition = pMessage.IndexOf("\"" + pNom + "\"");
+                if (lPosition == -1)
                 {
                     ModTrace.WriteTrace("JSON " + pNom + " pas trouvé.");
                     return "";
@@ -350,8 +350,8 @@ namespace Asp
 
                 // Because 1 is added, the value here is never -1, so the following check cannot
                 // trigger.
-                lInt_Return = pMessage.IndexOf(":", lInt_Return) + 1;
-                if (lInt_Return == -1)
+                lPosition = pMessage.IndexOf(":", lPosition) + 1;
+                if (lPosition == -1)
                 {
                     ModTrace.WriteTrace("JSON " + pNom + " pas trouvé.");
                     return "-1";
@@ -360,8 +360,7 @@ namespace Asp
                 // Assumes the value is a string with its opening quote right after the colon. For
                 // "a":"xy", the result is xy. A space after the colon, or an unquoted value, gives
                 // a wrong slice or an exception, and an exception returns "".
-                string lString_Result = pMessage.Substring(lInt_Return + 1, pMessage.IndexOf("\"", lInt_Return + 1) - lInt_Return - 1);
-                return lString_Result;
+                return pMessage.Substring(lPosition + 1, pMessage.IndexOf("\"", lPosition + 1) - lPosition - 1);
             }
             catch (Exception er)
             {
