@@ -35,8 +35,7 @@ namespace Asp
                 {
                     lStream = lResponse.GetResponseStream();
                     lStreamReader = new StreamReader(lStream);
-                    string lString_Reponse = lStreamReader.ReadToEnd();
-                    return lString_Reponse;
+                    return lStreamReader.ReadToEnd();
                 }
             }
             catch (Exception er)
