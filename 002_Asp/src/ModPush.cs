@@ -154,7 +154,6 @@ namespace Asp
                 {
                     // The caller's dictionary is kept by reference, so later changes to it affect
                     // timer restarts.
-                    @params = new Dictionary<string, string>();
                     @params = pParams;
                     foreach (var lParam in pParams)
                     {
@@ -292,7 +291,7 @@ namespace Asp
                 // dropped.
                 if (lTabString.Length > 1)
                 {
-                    trackingid = lTabString[0].ToString();
+                    trackingid = lTabString[0];
                     lMessage = lTabString[1];
                 }
                 else
