@@ -29,7 +29,7 @@ namespace Asp
 
                 return lSB.ToString();
             }
-            catch (Exception er)
+            catch (Exception)
             {
                 return "";
             }
@@ -65,7 +65,7 @@ namespace Asp
                 md5.Clear();
                 return sb.ToString();
             }
-            catch (Exception er)
+            catch (Exception)
             {
                 return "";
             }
