@@ -1,6 +1,3 @@
-/*
- * Declares an empty public class with no members or behaviour.
- */
 using System.Windows.Forms;
 using Authentic.Logging.Windows.Forms;
 
