@@ -221,9 +221,9 @@ namespace Authentic.Logging.Windows.Forms
 
                 lock (this.CheckedId.Properties.Items)
                 {
-                    foreach (DevExpress.XtraEditors.Controls.CheckedListBoxItem obj in this.CheckedId.Properties.Items)
+                    foreach (DevExpress.XtraEditors.Controls.CheckedListBoxItem item in this.CheckedId.Properties.Items)
                     {
-                        if (obj.Value.ToString() == log.LoggerName)
+                        if (item.Value.ToString() == log.LoggerName)
                             return res;
                     }
 
@@ -290,9 +290,9 @@ namespace Authentic.Logging.Windows.Forms
             // DropDownRows is kept one above the item count so every name fits without scrolling.
             lock (this.CheckedId.Properties.Items)
             {
-                foreach (DevExpress.XtraEditors.Controls.CheckedListBoxItem obj in this.CheckedId.Properties.Items)
+                foreach (DevExpress.XtraEditors.Controls.CheckedListBoxItem item in this.CheckedId.Properties.Items)
                 {
-                    if (obj.Value.ToString() == log.LoggerName)
+                    if (item.Value.ToString() == log.LoggerName)
                         return true;
                 }
 
