@@ -482,7 +482,7 @@ namespace Authentic.Logging.Windows.Forms
             // the checked values.
             if (!this.CheckedId.Properties.Items.GetCheckedValues().IsNullOrEmpty())
             {
-                if (!((List<object>)this.CheckedId.Properties.Items.GetCheckedValues()).ToList().Contains(log.LoggerName))
+                if (!this.CheckedId.Properties.Items.GetCheckedValues().Contains(log.LoggerName))
                     result = false;
             }
 
