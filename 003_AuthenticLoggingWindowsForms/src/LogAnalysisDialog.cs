@@ -467,12 +467,12 @@ namespace Authentic.Logging.Windows.Forms
             // DateApres at 10:00 and DateAvant at 12:00, an entry at 11:30 passes, while entries
             // at exactly 10:00 or 12:00 fail. A bound is skipped only when its picker holds a
             // zero-tick value.
-            if (DateAvant.Value != new DateTime(0))
+            if (DateAvant.Value != DateTime.MinValue)
             {
                 if (log.Timestamp.CompareTo(DateAvant.Value) >= 0)
                     result = false;
             }
-            if (DateApres.Value != new DateTime(0))
+            if (DateApres.Value != DateTime.MinValue)
             {
                 if (log.Timestamp.CompareTo(DateApres.Value) <= 0)
                     result = false;
