@@ -172,7 +172,7 @@ namespace Authentic.Portail.Services.Rest
                 byte[] buffer = new byte[cBuffer + 1];
                 // The request runs here, and hrStream exposes both the status and the open
                 // response body.
-                var hrStream = (HttpResponseStream)client.ExecuteGetResponseStream(request);
+                var hrStream = client.ExecuteGetResponseStream(request);
                 // Only a 200 creates or truncates the target file; any other status leaves the
                 // file untouched and ends in false.
                 if (hrStream.StatusCode == HttpStatusCode.OK)
@@ -270,7 +270,7 @@ namespace Authentic.Portail.Services.Rest
                 request.AddUrlSegment(PARAM_MAILID, idMail);
                 int cBuffer = 1024;
                 byte[] buffer = new byte[cBuffer + 1];
-                var hrStream = (HttpResponseStream)client.ExecuteGetResponseStream(request);
+                var hrStream = client.ExecuteGetResponseStream(request);
                 // This is the same block copy as in GetPieceJointe: only a 200 writes the file,
                 // and any other status returns false without touching it.
                 if (hrStream.StatusCode == HttpStatusCode.OK)
@@ -356,7 +356,7 @@ namespace Authentic.Portail.Services.Rest
                 request.AddUrlSegment(PARAM_dossierID, idDossier);
                 int cBuffer = 1024;
                 byte[] buffer = new byte[cBuffer + 1];
-                var hrStream = (HttpResponseStream)client.ExecuteGetResponseStream(request);
+                var hrStream = client.ExecuteGetResponseStream(request);
                 // This is the same block copy as in GetPieceJointe, writing the case note for
                 // idDossier into fichier; a non-200 status returns false.
                 if (hrStream.StatusCode == HttpStatusCode.OK)
@@ -444,7 +444,7 @@ namespace Authentic.Portail.Services.Rest
                 request.AddUrlSegment(PARAM_elementID, idElement);
                 int cBuffer = 1024;
                 byte[] buffer = new byte[cBuffer + 1];
-                var hrStream = (HttpResponseStream)client.ExecuteGetResponseStream(request);
+                var hrStream = client.ExecuteGetResponseStream(request);
                 // This is the same block copy as in GetPieceJointe, for the element idElement; a
                 // non-200 status returns false and leaves fichier untouched.
                 if (hrStream.StatusCode == HttpStatusCode.OK)

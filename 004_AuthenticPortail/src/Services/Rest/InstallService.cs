@@ -118,7 +118,7 @@ namespace Authentic.Portail.Services.Rest
                 int BPF = 1024; //Buffer par défaut
                 Byte[] buffer = new byte[BPF + 1];
 
-                HttpResponseStream stream = (HttpResponseStream)client.ExecuteGetResponseStream(request);
+                HttpResponseStream stream = client.ExecuteGetResponseStream(request);
 
                 // Only a 200 response is copied to disk. Any other status creates no local file
                 // and throws an exception that carries both the numeric and the named status.
@@ -193,7 +193,7 @@ namespace Authentic.Portail.Services.Rest
                 int BPF = 1024; //Buffer par défaut
                 Byte[] buffer = new byte[BPF + 1];
 
-                HttpResponseStream stream = (HttpResponseStream)client.ExecuteGetResponseStream(request);
+                HttpResponseStream stream = client.ExecuteGetResponseStream(request);
 
                 if (stream.StatusCode == System.Net.HttpStatusCode.OK)
                 {
@@ -258,7 +258,7 @@ namespace Authentic.Portail.Services.Rest
                 int BPF = 1024; //Buffer par défaut
                 Byte[] buffer = new byte[BPF + 1];
 
-                HttpResponseStream stream = (HttpResponseStream)client.ExecuteGetResponseStream(request);
+                HttpResponseStream stream = client.ExecuteGetResponseStream(request);
 
                 if (stream.StatusCode == System.Net.HttpStatusCode.OK)
                 {

@@ -183,7 +183,7 @@ namespace Authentic.Portail.Services.Rest
                 // Fills the {micenAaseId} placeholder in UrlGetActeAAE with the deed id.
                 request.AddUrlSegment(PARAM_AAEID, idAAE);
 
-                var stream = (HttpResponseStream)client.ExecuteGetResponseStream(request);
+                var stream = client.ExecuteGetResponseStream(request);
                 // Any status other than 200 throws here. The catch logs that exception and
                 // rethrows it unchanged to the caller.
                 if (stream.StatusCode != System.Net.HttpStatusCode.OK)
@@ -220,7 +220,7 @@ namespace Authentic.Portail.Services.Rest
                 // Same request pattern as GetActeAAE, on the annexe template.
                 request.AddUrlSegment(PARAM_AAEID, idAAE);
 
-                var stream = (HttpResponseStream)client.ExecuteGetResponseStream(request);
+                var stream = client.ExecuteGetResponseStream(request);
                 if (stream.StatusCode != System.Net.HttpStatusCode.OK)
                     throw new Exception("Erreur d'accès au service (" + stream.StatusCode.ToString() + ") ");
 
@@ -259,7 +259,7 @@ namespace Authentic.Portail.Services.Rest
                 // summary has the shape that replaces the placeholder.
                 request.AddUrlSegment(PARAM_AAEID, idAAE);
 
-                var stream = (HttpResponseStream)client.ExecuteGetResponseStream(request);
+                var stream = client.ExecuteGetResponseStream(request);
                 if (stream.StatusCode != System.Net.HttpStatusCode.OK)
                     throw new Exception("Erreur d'accès au service (" + stream.StatusCode.ToString() + ") ");
 
@@ -299,7 +299,7 @@ namespace Authentic.Portail.Services.Rest
                 // failures are rewrapped with this method's name.
                 request.AddUrlSegment(PARAM_AAEID, idAAE);
 
-                var stream = (HttpResponseStream)client.ExecuteGetResponseStream(request);
+                var stream = client.ExecuteGetResponseStream(request);
                 if (stream.StatusCode != System.Net.HttpStatusCode.OK)
                     throw new Exception("Erreur d'accès au service (" + stream.StatusCode.ToString() + ") ");
 
@@ -336,7 +336,7 @@ namespace Authentic.Portail.Services.Rest
                 // placeholder, same status check.
                 request.AddUrlSegment(PARAM_AAEID, idAAE);
 
-                var stream = (HttpResponseStream)client.ExecuteGetResponseStream(request);
+                var stream = client.ExecuteGetResponseStream(request);
                 if (stream.StatusCode != System.Net.HttpStatusCode.OK)
                     throw new Exception("Erreur d'accès au service (" + stream.StatusCode.ToString() + ") ");
 
@@ -373,7 +373,7 @@ namespace Authentic.Portail.Services.Rest
                 // prefix.
                 request.AddUrlSegment(PARAM_AAEID, idAAE);
 
-                var stream = (HttpResponseStream)client.ExecuteGetResponseStream(request);
+                var stream = client.ExecuteGetResponseStream(request);
                 if (stream.StatusCode != System.Net.HttpStatusCode.OK)
                     throw new Exception("Erreur d'accès au service (" + stream.StatusCode.ToString() + ") ");
 
@@ -410,7 +410,7 @@ namespace Authentic.Portail.Services.Rest
                 // other PDF methods.
                 request.AddUrlSegment(PARAM_AAEID, idAAE);
 
-                var stream = (HttpResponseStream)client.ExecuteGetResponseStream(request);
+                var stream = client.ExecuteGetResponseStream(request);
                 if (stream.StatusCode != System.Net.HttpStatusCode.OK)
                     throw new Exception("Erreur d'accès au service (" + stream.StatusCode.ToString() + ") ");
 
@@ -447,7 +447,7 @@ namespace Authentic.Portail.Services.Rest
                 // prefix.
                 request.AddUrlSegment(PARAM_AAEID, idAAE);
 
-                var stream = (HttpResponseStream)client.ExecuteGetResponseStream(request);
+                var stream = client.ExecuteGetResponseStream(request);
                 if (stream.StatusCode != System.Net.HttpStatusCode.OK)
                     throw new Exception("Erreur d'accès au service (" + stream.StatusCode.ToString() + ") ");
 

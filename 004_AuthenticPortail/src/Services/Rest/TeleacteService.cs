@@ -344,9 +344,7 @@ namespace Authentic.Portail.Services.Rest
                 request.AddHeader("X-Auth-Token", token.TokenId );
                 request.AddUrlSegment(PARAM_DEPOTID, idDepot);
 
-                // The cast assumes ExecuteGetResponseStream returns an HttpResponseStream. Any
-                // other type throws InvalidCastException, which the catch logs and rethrows.
-                var HttpResponseStream = (HttpResponseStream)restClient.ExecuteGetResponseStream(request);
+                var HttpResponseStream = restClient.ExecuteGetResponseStream(request);
                 if ( HttpResponseStream.StatusCode == HttpStatusCode.OK)
                 {
                     return HttpResponseStream.ResponseStream;
@@ -383,7 +381,7 @@ namespace Authentic.Portail.Services.Rest
                 request.AddHeader("X-Auth-Token", token.TokenId );
                 request.AddUrlSegment(PARAM_DEPOTID, idDepot);
 
-                var HttpResponseStream = (HttpResponseStream)restClient.ExecuteGetResponseStream(request);
+                var HttpResponseStream = restClient.ExecuteGetResponseStream(request);
                 if (HttpResponseStream.StatusCode == HttpStatusCode.OK)
                 {
                     return HttpResponseStream.ResponseStream;
@@ -426,7 +424,7 @@ namespace Authentic.Portail.Services.Rest
                 int shift = 1024;
                 byte[] buffer = new byte[shift + 1];
 
-                var HttpResponseStream = (HttpResponseStream)restClient.ExecuteGetResponseStream(request);
+                var HttpResponseStream = restClient.ExecuteGetResponseStream(request);
                 if (HttpResponseStream.StatusCode == HttpStatusCode.OK)
                 {
                     // FileMode.Create truncates an existing file, so its old content is lost even

@@ -46,7 +46,7 @@ namespace Authentic.Portail.Services.Rest.Rao
             request.AlwaysMultipartFormData = true;
             request.AddHeader("X-Auth-Token", token.TokenId);
 
-            var HttpResponseStream = (HttpResponseStream)restClient.ExecuteGetResponseStream(request);
+            var HttpResponseStream = restClient.ExecuteGetResponseStream(request);
             if (HttpResponseStream.StatusCode == HttpStatusCode.OK)
             {
                 return HttpResponseStream.ResponseStream;
