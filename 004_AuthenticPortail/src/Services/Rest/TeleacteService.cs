@@ -344,14 +344,14 @@ namespace Authentic.Portail.Services.Rest
                 request.AddHeader("X-Auth-Token", token.TokenId );
                 request.AddUrlSegment(PARAM_DEPOTID, idDepot);
 
-                var HttpResponseStream = restClient.ExecuteGetResponseStream(request);
-                if ( HttpResponseStream.StatusCode == HttpStatusCode.OK)
+                var hrStream = restClient.ExecuteGetResponseStream(request);
+                if ( hrStream.StatusCode == HttpStatusCode.OK)
                 {
-                    return HttpResponseStream.ResponseStream;
+                    return hrStream.ResponseStream;
                 }
                 else
                 {
-                    log.Error("Erreur GetFluxDepot : status " + Convert.ToInt32(HttpResponseStream.StatusCode) + " " + HttpResponseStream.StatusCode );
+                    log.Error("Erreur GetFluxDepot : status " + Convert.ToInt32(hrStream.StatusCode) + " " + hrStream.StatusCode );
                 }
             }
             catch (Exception ex)
@@ -381,14 +381,14 @@ namespace Authentic.Portail.Services.Rest
                 request.AddHeader("X-Auth-Token", token.TokenId );
                 request.AddUrlSegment(PARAM_DEPOTID, idDepot);
 
-                var HttpResponseStream = restClient.ExecuteGetResponseStream(request);
-                if (HttpResponseStream.StatusCode == HttpStatusCode.OK)
+                var hrStream = restClient.ExecuteGetResponseStream(request);
+                if (hrStream.StatusCode == HttpStatusCode.OK)
                 {
-                    return HttpResponseStream.ResponseStream;
+                    return hrStream.ResponseStream;
                 }
                 else
                 {
-                    log.Error("Erreur GetFluxDepotSigne : status " + Convert.ToInt32(HttpResponseStream.StatusCode) + " " + HttpResponseStream.StatusCode);
+                    log.Error("Erreur GetFluxDepotSigne : status " + Convert.ToInt32(hrStream.StatusCode) + " " + hrStream.StatusCode);
                 }
             }
             catch (Exception ex)
@@ -421,11 +421,11 @@ namespace Authentic.Portail.Services.Rest
                 // The copy reads up to 1024 bytes per Read and writes exactly the count returned.
                 // For example, a 2500-byte body could arrive as 1024, 1024 and 452, and a Read of
                 // 0 ends the loop.
-                int shift = 1024;
-                byte[] buffer = new byte[shift + 1];
+                int cBuffer = 1024;
+                byte[] buffer = new byte[cBuffer + 1];
 
-                var HttpResponseStream = restClient.ExecuteGetResponseStream(request);
-                if (HttpResponseStream.StatusCode == HttpStatusCode.OK)
+                var hrStream = restClient.ExecuteGetResponseStream(request);
+                if (hrStream.StatusCode == HttpStatusCode.OK)
                 {
                     // FileMode.Create truncates an existing file, so its old content is lost even
                     // if the copy later fails; the using block closes the file in either case.
@@ -433,7 +433,7 @@ namespace Authentic.Portail.Services.Rest
                     {
                         while (true)
                         {
-                            int taille = HttpResponseStream.ResponseStream.Read(buffer, 0, shift);
+                            int taille = hrStream.ResponseStream.Read(buffer, 0, cBuffer);
                             if (taille == 0) break;
                             fs.Write(buffer, 0, taille);
                         }
@@ -442,10 +442,10 @@ namespace Authentic.Portail.Services.Rest
                 }
                 else
                 {
-                    log.Error("Erreur GetBordereauInscriptionNonSigne : status " + Convert.ToInt32(HttpResponseStream.StatusCode) + " " + HttpResponseStream.StatusCode);
+                    log.Error("Erreur GetBordereauInscriptionNonSigne : status " + Convert.ToInt32(hrStream.StatusCode) + " " + hrStream.StatusCode);
                     // Thrown inside the try, so the catch below logs it a second time before
                     // rethrowing.
-                    throw new Exception("Erreur GetBordereauInscriptionNonSigne : status " + Convert.ToInt32(HttpResponseStream.StatusCode) + " " + HttpResponseStream.StatusCode); 
+                    throw new Exception("Erreur GetBordereauInscriptionNonSigne : status " + Convert.ToInt32(hrStream.StatusCode) + " " + hrStream.StatusCode); 
                 }
 
             }

@@ -46,19 +46,19 @@ namespace Authentic.Portail.Services.Rest.Rao
             request.AlwaysMultipartFormData = true;
             request.AddHeader("X-Auth-Token", token.TokenId);
 
-            var HttpResponseStream = restClient.ExecuteGetResponseStream(request);
-            if (HttpResponseStream.StatusCode == HttpStatusCode.OK)
+            var hrStream = restClient.ExecuteGetResponseStream(request);
+            if (hrStream.StatusCode == HttpStatusCode.OK)
             {
-                return HttpResponseStream.ResponseStream;
+                return hrStream.ResponseStream;
             }
-            else if (HttpResponseStream.StatusCode == HttpStatusCode.NotFound)
+            else if (hrStream.StatusCode == HttpStatusCode.NotFound)
             {
                 return null;
             }
             else
             {
-                log.Error("Erreur d'accès au service (" + HttpResponseStream.StatusCode + ") : " + HttpResponseStream.StatusDescription);
-                throw new Exception("Erreur d'accès au service ActeRepertoire(" + HttpResponseStream.StatusCode + ")");
+                log.Error("Erreur d'accès au service (" + hrStream.StatusCode + ") : " + hrStream.StatusDescription);
+                throw new Exception("Erreur d'accès au service ActeRepertoire(" + hrStream.StatusCode + ")");
             }
 
         }
@@ -83,13 +83,13 @@ namespace Authentic.Portail.Services.Rest.Rao
             // Copies in chunks of up to 1024 bytes until Read returns 0. The part is sent with an
             // empty file name.
             request.AddFile("file", (stream) => { 
-                int shift = 1024;
-                byte[] buffer = new byte[shift + 1];
-                int octetsLus = xmlContent.Read(buffer,0,shift);
+                int cBuffer = 1024;
+                byte[] buffer = new byte[cBuffer + 1];
+                int octetsLus = xmlContent.Read(buffer,0,cBuffer);
                 while( octetsLus > 0)
                 {
                     stream.Write(buffer, 0, octetsLus);
-                    octetsLus = xmlContent.Read(buffer,0,shift);
+                    octetsLus = xmlContent.Read(buffer,0,cBuffer);
                 }
             }, "", xmlContent.Length);
 
