@@ -31,7 +31,7 @@ namespace Authentic.Portail.Services.Rest
 		/// <summary>
 		/// Relative path, resolved against token.RestUrl, for the deed-type search.
 		/// </summary>
-		private const string UrlActeRepertoire = "rest/nature/find";
+		private const string UrlFindNature = "rest/nature/find";
         #endregion
 
         /// <summary>
@@ -72,7 +72,7 @@ namespace Authentic.Portail.Services.Rest
                 if (Asp.ModTools.UtiliseProxyLocal())
                     client.Proxy = new System.Net.WebProxy("http://127.0.0.1:80", true);
 
-                RestRequest restRequest = new RestRequest(UrlActeRepertoire, Method.POST);
+                RestRequest restRequest = new RestRequest(UrlFindNature, Method.POST);
 				restRequest.AddHeader( "X-Auth-Token", token.TokenId );
                 restRequest.AddHeader("Content-type", "application/json");
                 restRequest.AddHeader("Accept", "application/json");

@@ -36,7 +36,7 @@ namespace Authentic.Portail.Services.Rest
 		/// <summary>
 		/// Both paths are relative to token.RestUrl.
 		/// </summary>
-		private const string UrlReadInfosDossierDepots = "rest/pervalProduit/readInfosDossierPerval";
+		private const string UrlReadInfosDossierPerval = "rest/pervalProduit/readInfosDossierPerval";
 		private const string UrlEnvoiDepotPerval = "rest/pervalProduit/envoiPerval";
 
         #endregion
@@ -68,7 +68,7 @@ namespace Authentic.Portail.Services.Rest
                 // The logged text is exactly the request body; ids 12 and 15 give [12,15].
                 log.Info(" Params : " + json);
 
-                RestRequest restRequest = new RestRequest(UrlReadInfosDossierDepots, Method.POST);
+                RestRequest restRequest = new RestRequest(UrlReadInfosDossierPerval, Method.POST);
 				restRequest.AddHeader("X-Auth-Token", token.TokenId);
 				// The parameter name sets the body's content type, so the id array goes out as raw
 				// JSON and not as a form field.
