@@ -203,9 +203,8 @@ namespace Authentic.Portail.Services.Rest
                     // non-numeric value makes Conversions.ToLong throw, which lands in the catch
                     // below.
                     int iHeader;
-                    var loopTo = stream.Headers.Count - 1;
                     //Récupération de la longueur du stream qui est stockée dans un header
-                    for (iHeader = 0; iHeader <= loopTo; iHeader++)
+                    for (iHeader = 0; iHeader <= stream.Headers.Count - 1; iHeader++)
                     {
                         if ((stream.Headers[iHeader].Name ?? "") == "custom-content-length")
                         {

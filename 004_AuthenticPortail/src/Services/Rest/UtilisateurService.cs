@@ -120,7 +120,7 @@ namespace Authentic.Portail.Services.Rest
             var notairesResult = Find(notairesFilter);
             // Find has already run at this point, but Select is deferred. Each enumeration of the
             // result builds new Notaire objects from utilisateurId widened to long.
-            return notairesResult.Select(u => new Notaire((long)u.utilisateurId));
+            return notairesResult.Select(u => new Notaire(u.utilisateurId));
         }
 		/// <summary>
 		/// Utilisateur
