@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-#region CENTRAL OBJECT
+#region Linked item
 namespace Authentic.Utile.Collections
 {
     /// <summary>
@@ -26,7 +26,7 @@ namespace Authentic.Utile.Collections
 }
 #endregion
 
-#region OUTER INTERFACES
+#region Read-only bi-dictionaries
 namespace Authentic.Utile.Collections
 {
     /// <summary>
