@@ -94,15 +94,15 @@ namespace Authentic.Utile
       public static bool AreValuedOrNull<T>(params T?[] refs) where T : struct
       {
          bool first = true;
-         bool firstie = false;
+         bool firstHasValue = false;
          foreach (T? ref1 in refs)
          {
             if (first)
             {
-               firstie = ref1.HasValue;
+               firstHasValue = ref1.HasValue;
                first = false;
             }
-            else if (ref1.HasValue != firstie)
+            else if (ref1.HasValue != firstHasValue)
                return false;
          }
          return true;

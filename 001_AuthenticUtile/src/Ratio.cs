@@ -22,8 +22,7 @@ namespace Authentic.Utile
         }
         public static explicit operator Ratio(decimal val)
         {
-            var rt = new Ratio(val);
-            return rt;
+            return new Ratio(val);
         }
         /// <summary>
         /// Convert.ToDecimal keeps at most 15 significant digits and throws OverflowException for
@@ -31,8 +30,7 @@ namespace Authentic.Utile
         /// </summary>
         public static explicit operator Ratio(double val)
         {
-            var rt = new Ratio(Convert.ToDecimal(val));
-            return rt;
+            return new Ratio(Convert.ToDecimal(val));
         }
     }
 }

@@ -90,9 +90,7 @@ namespace Authentic.Utile {
         
         var R = new BinaryReader(memStream);
         // The cast limits the data to int.MaxValue bytes.
-        var data = R.ReadBytes((int)memStream.Length);
-        
-        return data;
+        return R.ReadBytes((int)memStream.Length);
       }
     }
     
