@@ -92,8 +92,7 @@ namespace Authentic.Math.Arithmetique
             }
             else
             {
-                // The split uses the literal '/', which matches Separator.
-                string[] strTemp = (pTexte).Split('/');
+                string[] strTemp = (pTexte).Split(Separator);
 
                 if (strTemp.Length > 2)
                     throw new Exception("Fraction incorrecte : " + pTexte);
@@ -174,7 +173,7 @@ namespace Authentic.Math.Arithmetique
             }
             else
             {
-                string[] strTemp = (pTexte).Split('/');
+                string[] strTemp = (pTexte).Split(Separator);
 
                 if (strTemp.Length > 2)
                     throw new Exception("Fraction incorrecte : " + pTexte);
@@ -219,7 +218,7 @@ namespace Authentic.Math.Arithmetique
             if (cNumerateur == cDenominateur)
                 return "1";
             else
-                return Convert.ToString(cNumerateur) + "/" + Convert.ToString(cDenominateur);
+                return Convert.ToString(cNumerateur) + Separator + Convert.ToString(cDenominateur);
         }
 
         /// <summary>
@@ -295,8 +294,7 @@ namespace Authentic.Math.Arithmetique
         /// </summary>
         private static decimal Ppcm(decimal x, decimal y)
         {
-            decimal ppcm = ((x * y) / Pgcd(x, y));
-            return ppcm;
+            return ((x * y) / Pgcd(x, y));
         }
 
         /// <summary>
@@ -355,8 +353,7 @@ namespace Authentic.Math.Arithmetique
 
                 // Exact decimal quotient. Equality and comparisons rely on it, so 1/3 and 2/6
                 // compare equal. It throws DivideByZeroException when the denominator is 0.
-                decimal ret = ((decimal)Numerateur) / ((decimal)Denominateur);
-                return ret;
+                return Numerateur / Denominateur;
             }
         }
 
@@ -386,14 +383,12 @@ namespace Authentic.Math.Arithmetique
         public static Fraction operator +(Fraction x, Fraction y)
         {
             // Because x and y are passed by value, Reduire leaves the caller's operands unchanged.
-            // The names yr and xr refer to x and y respectively.
-            Fraction yr = x.Reduire();
-            Fraction xr = y.Reduire();
-            decimal ppcm = Ppcm(yr.Denominateur, xr.Denominateur);
+            Fraction xr = x.Reduire();
+            Fraction yr = y.Reduire();
+            decimal ppcm = Ppcm(xr.Denominateur, yr.Denominateur);
             // Multiplies each numerator by its denominator's factor into the LCM, for example 1/4
             // + 1/6 gives 3/12 + 2/12 = 5/12. The result is not reduced.
-            Fraction z = new Fraction(yr.Numerateur * (ppcm / yr.Denominateur) + xr.Numerateur * (ppcm / xr.Denominateur), ppcm);
-            return z;
+            return new Fraction(xr.Numerateur * (ppcm / xr.Denominateur) + yr.Numerateur * (ppcm / yr.Denominateur), ppcm);
         }
         /// <summary>
         /// A null operand counts as zero: if only one side has a value, that value is returned; if
@@ -418,11 +413,10 @@ namespace Authentic.Math.Arithmetique
 
         public static Fraction operator -(Fraction x, Fraction y)
         {
-            Fraction yr = x.Reduire();
-            Fraction xr = y.Reduire();
-            decimal ppcm = Ppcm(yr.Denominateur, xr.Denominateur);
-            Fraction z = new Fraction(yr.Numerateur * (ppcm / yr.Denominateur) - xr.Numerateur * (ppcm / xr.Denominateur), ppcm);
-            return z;
+            Fraction xr = x.Reduire();
+            Fraction yr = y.Reduire();
+            decimal ppcm = Ppcm(xr.Denominateur, yr.Denominateur);
+            return new Fraction(xr.Numerateur * (ppcm / xr.Denominateur) - yr.Numerateur * (ppcm / yr.Denominateur), ppcm);
         }
         /// <summary>
         /// A lone y on the right gives -y, so null minus y means 0 minus y.
@@ -763,8 +757,7 @@ namespace Authentic.Math.Arithmetique
         {
             // Multiplies in decimal before dividing to keep precision, then converts the result
             // back to double.
-            double ret = (double)(((decimal)x) * y.Numerateur / y.Denominateur);
-            return ret;
+            return (double)(((decimal)x) * y.Numerateur / y.Denominateur);
         }
         /// <summary>
         /// Multiplication d'une fraction par un double
@@ -773,8 +766,7 @@ namespace Authentic.Math.Arithmetique
         /// <param name="y">Double</param>
         public static double operator *(Fraction x, double y)
         {
-            var ret = (double)(((decimal)y) * x.Numerateur / x.Denominateur);
-            return ret;
+            return (double)(((decimal)y) * x.Numerateur / x.Denominateur);
         }
 
 
@@ -785,8 +777,7 @@ namespace Authentic.Math.Arithmetique
         /// <param name="y">Fraction</param>
         public static decimal operator *(decimal x, Fraction y)
         {
-            decimal ret = x * y.Numerateur / y.Denominateur;
-            return ret;
+            return x * y.Numerateur / y.Denominateur;
         }
         /// <summary>
         /// Multiplication d'une fraction par un décimal
@@ -795,8 +786,7 @@ namespace Authentic.Math.Arithmetique
         /// <param name="y">Décimal</param>
         public static decimal operator *(Fraction x, decimal y)
         {
-            var ret = y * x.Numerateur / x.Denominateur;
-            return ret;
+            return y * x.Numerateur / x.Denominateur;
         }
 
         /// <summary>
