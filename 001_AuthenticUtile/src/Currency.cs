@@ -69,9 +69,7 @@ namespace Authentic.Utile
             // A missing decimal stays missing instead of becoming zero.
             if (val.HasValue)
             {
-                Currency? res;
-                res = new Currency { Value = val.Value };
-                return res;
+                return new Currency { Value = val.Value };
             }
             else
                 return null;
@@ -203,8 +201,7 @@ namespace Authentic.Utile
         {
             if (decimal.TryParse(s, out decimal val))
             {
-                var cur = new Currency(val);
-                c = cur;
+                c = new Currency(val);
                 return true;
             }
             else
@@ -233,8 +230,7 @@ namespace Authentic.Utile
         {
             if (decimal.TryParse(s, NumberStyles.Currency, formatProvider, out var val))
             {
-                var cur = new Currency(val);
-                c = cur;
+                c = new Currency(val);
                 return true;
             }
             else
@@ -481,8 +477,7 @@ namespace Authentic.Utile
         {
             // Returns a plain ratio, not an amount: 10 / 4 gives 2.5. A zero divisor throws
             // DivideByZeroException.
-            var res = x.Value / y.Value;
-            return res; ;
+            return x.Value / y.Value;
         }
 
         /// <summary>

@@ -99,8 +99,7 @@ namespace Authentic.Utile
         public O this[K key]
         {
             get {
-                O val = Select(key);
-                return val;
+                return Select(key);
             }
         }
 

@@ -326,8 +326,7 @@ namespace Authentic.Utile
 
         public static DirectoryInfo CurrentDirectory()
         {
-            var rslt = new DirectoryInfo(Directory.GetCurrentDirectory());
-            return rslt;
+            return new DirectoryInfo(Directory.GetCurrentDirectory());
         }
 
         public static DirectoryInfo GetTemporaryDirectory()

@@ -14,9 +14,7 @@ namespace Authentic.Utile {
       using(MemoryStream ms = new MemoryStream()) {
         img.Save(ms, format);
         // ToArray copies only the bytes written, unlike GetBuffer, which can include unused space.
-        var data = ms.ToArray();
-        
-        return data;
+        return ms.ToArray();
       }
     }
   }

@@ -116,8 +116,7 @@ namespace Authentic.Utile {
     /// Retourne un helper sur les chaînes de caractères à partir d'un énumérable.
     /// </summary>
     public static CharEnumerationHelper AsCharEnumerationHelper(this IEnumerable<char> charSequence) {
-      var enumeration = new CharEnumerationHelper(charSequence);
-      return enumeration;
+      return new CharEnumerationHelper(charSequence);
     }
     
     /// <summary>
